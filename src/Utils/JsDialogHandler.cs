@@ -1,0 +1,38 @@
+using CefSharp;
+using System;
+using System.Windows.Forms;
+
+namespace BookstoreApp.Utils
+{
+    public sealed class JsDialogHandler : IJsDialogHandler
+    {
+        /// <summary>
+        /// Accepts every JavaScript dialog without showing it, only logging the text. Confirms get
+        /// true.
+        /// </summary>
+        public bool OnJSDialog(IWebBrowser browserControl, IBrowser browser, string originUrl, CefJsDialogType dialogType, string messageText, string defaultPromptText, IJsDialogCallback callback, ref bool suppressMessage)
+        {
+            Console.WriteLine("OnJSDialog: " + messageText);
+            callback.Continue(true);
+            return true;
+        }
+
+        public void OnResetDialogState(IWebBrowser browserControl, IBrowser browser)
+        {
+        }
+
+        public void OnDialogClosed(IWebBrowser browserControl, IBrowser browser)
+        {
+        }
+
+        /// <summary>
+        /// Returning true without calling callback leaves the unload dialog to be handled here, so
+        /// the page gets no answer from this handler.
+        /// </summary>
+        public bool OnBeforeUnloadDialog(IWebBrowser chromiumWebBrowser, IBrowser browser, string messageText, bool isReload, IJsDialogCallback callback)
+        {
+            // return false for showing default alert, return true for custom alert
+            return true;
+        }
+    }
+}
