@@ -1,5 +1,5 @@
 using BookstoreApp.Repositories;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using BookstoreApp.Utils;
 using BookstoreApp.Views;
 using CefSharp;
@@ -43,7 +43,6 @@ namespace BookstoreApp
                 DeviceId = await GetDeviceId();
                 SetChromeSettings();
                 VersionUtil.CheckVersion();
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 // Registered only after Cef.Initialize succeeds, so Cef.Shutdown runs on exit only
                 // when the browser was set up.
                 Application.ApplicationExit += new EventHandler(Application_ApplicationExit);

@@ -1009,9 +1009,9 @@ namespace BookstoreApp.Controls
                     var sale = sales.SingleOrDefault(s => s.OrderNumber == saleIndex.Key);
                     // LastUpdate and CreatedAt come from the first row of the group, which after
                     // the reversal is the oldest row of that order. CreatedAt is set only for the
-                    // Waiting status, and no filter case above maps to it.
+                    // CargoWaiting status, the state a new order is first seen in.
                     var temp = new Sale() { Status = status, Platform = SalePlatform.Nadir, LastUpdate = saleIndex.First().date, OrderNumber = saleIndex.Key };
-                    if (status == SaleStatus.Waiting)
+                    if (status == SaleStatus.CargoWaiting)
                         temp.CreatedAt = saleIndex.First().date;
 
                     foreach (var t in saleIndex)
@@ -1270,7 +1270,7 @@ namespace BookstoreApp.Controls
                         {
                             this.InvokeOnUiThreadIfRequired(() => ControlUtil.SendNotification(ParentForm, "Aynı raf"));
                         }
-                        else if (response.State == ResponseState.Error)
+                        else if (response.State == ResponseState.Failed)
                         {
                             ControlUtil.DisplayErrorMessage("Hata", "Kitaplar rafı güncellenemedi!");
                         }
@@ -1292,7 +1292,7 @@ namespace BookstoreApp.Controls
                         {
                             this.InvokeOnUiThreadIfRequired(() => ControlUtil.SendNotification(ParentForm, "Aynı fiyat"));
                         }
-                        else if (response.State == ResponseState.Error)
+                        else if (response.State == ResponseState.Failed)
                         {
                             ControlUtil.DisplayErrorMessage("Hata", "Kitap fiyatı güncellenemedi!");
                         }
@@ -1603,6 +1603,9 @@ namespace BookstoreApp.Controls
                 {
                     case (CefMenuCommand)OpenLinkInNewTab:
                         SenderPage.CreateNewTab(parameters.LinkUrl, false, false);
+                        return true;
+                    case (CefMenuCommand)CopyLinkAddress:
+                        SenderPage.InvokeOnUiThreadIfRequired(() => Clipboard.SetText(parameters.LinkUrl));
                         return true;
                     case (CefMenuCommand)DownloadUncreatedBooks:
                         return true;

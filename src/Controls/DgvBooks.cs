@@ -1,7 +1,7 @@
 using BookstoreApp.Models;
 using BookstoreApp.Services;
 using BookstoreApp.Utils;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using BookstoreApp.Views.Browser;
 using BookstoreApp.Views.Stock;
 using System;
@@ -58,8 +58,10 @@ namespace BookstoreApp.Controls
         {
             this.AllowUserToAddRows = false;
             this.AllowUserToDeleteRows = false;
+            // The styles name the grid's font, which Mono's grid does not fill in for them.
             this.DefaultCellStyle = new DataGridViewCellStyle()
             {
+                Font = this.Font,
                 Alignment = DataGridViewContentAlignment.MiddleCenter,
                 WrapMode = DataGridViewTriState.True
             };
@@ -70,6 +72,7 @@ namespace BookstoreApp.Controls
             RowHeadersWidth = 50;
             this.ColumnHeadersDefaultCellStyle = new DataGridViewCellStyle()
             {
+                Font = this.Font,
                 Alignment = DataGridViewContentAlignment.MiddleCenter
             };
             this.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -486,7 +489,7 @@ namespace BookstoreApp.Controls
             }
             // Only success is reported; a failed update gives no message. The in-memory Book keeps
             // its old NadirCode.
-            ServiceResult res = await BookService.UpdateNadirCode(book.Id, text);
+            Response res = await BookService.UpdateNadirCode(book.Id, text);
             if (res.State == ResponseState.Success)
             {
                 ControlUtil.SendNotification(ControlUtil.GetParentForm(this), "Kaydedildi");

@@ -21,8 +21,8 @@ namespace BookstoreApp.Controls
         {
             this.InitializeComponent();
             this.PageSize = pageSize;
-            this.CurrentPage = 1;
             totalPage = 1;
+            this.CurrentPage = 1;
         }
 
         private int currentPage;

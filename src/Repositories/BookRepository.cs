@@ -1,5 +1,4 @@
 using BookstoreApp.Models;
-using BookstoreApp.Models.Nadir;
 using System;
 using System.Collections.Generic;
 using System.Linq;

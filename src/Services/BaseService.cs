@@ -1,7 +1,7 @@
 using BookstoreApp.Models;
 using BookstoreApp.Repositories;
 using BookstoreApp.Utils;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using Newtonsoft.Json;
 using SQLite;
 using System;

@@ -1,9 +1,6 @@
 using BookstoreApp.Models;
-using BookstoreApp.Models.Nadir;
 using BookstoreApp.Repositories;
 using BookstoreApp.Utils;
-using OpenQA.Selenium;
-using OpenQA.Selenium.Support.UI;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

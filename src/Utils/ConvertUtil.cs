@@ -30,7 +30,7 @@ namespace BookstoreApp.Utils
         /// <summary>
         /// Returns defaultValue for null, empty or unparsable text.
         /// </summary>
-        public static int ToIntOrDefault(this string value, int defaultValue)
+        public static int ToIntOrDefault(this string value, int defaultValue = 0)
         {
             if (string.IsNullOrEmpty(value)) return defaultValue;
             return int.TryParse(value, out int result) ? result : defaultValue;

@@ -101,7 +101,7 @@ namespace BookstoreApp.Views.Browser
         /// Creates a tab around a new ChromeTab and returns it at once, even if the UI-thread add
         /// is still pending. The new tab is selected only when switchToNewTab is true.
         /// </summary>
-        public ChromeTab CreateNewTab(string url, bool switchToNewTab, bool closeOnCompletion = false)
+        public ChromeTab CreateNewTab(string url, bool switchToNewTab = true, bool closeOnCompletion = false)
         {
             ChromeTab newChromeTab = new ChromeTab(url);
             newChromeTab.Dock = DockStyle.Fill;

@@ -3,7 +3,7 @@ using BookstoreApp.Models;
 using BookstoreApp.Properties;
 using BookstoreApp.Services;
 using BookstoreApp.Utils;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -439,6 +439,7 @@ namespace BookstoreApp.Views.Stock
                     }
                     else
                     {
+                        book.Id = BookInDb.Id;
                         var updateResponse = await BookService.UpdateWithPhotos(book);
                         if (updateResponse.State == ResponseState.Success)
                         {

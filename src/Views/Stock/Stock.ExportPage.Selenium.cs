@@ -1,7 +1,7 @@
 using BookstoreApp.Models;
 using BookstoreApp.Services;
 using BookstoreApp.Utils;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using BookstoreApp.Views.Browser;
 using CefSharp;
 using OpenQA.Selenium;

@@ -2,7 +2,7 @@ using BookstoreApp.Controls;
 using BookstoreApp.Models;
 using BookstoreApp.Services;
 using BookstoreApp.Utils;
-using BookstoreApp.Utils.Enums;
+using static BookstoreApp.Utils.Enums;
 using BookstoreApp.Views.Browser;
 using CefSharp;
 using HtmlAgilityPack;
@@ -220,7 +220,7 @@ namespace BookstoreApp.Views.Stock
 					};
 					if (save.ShowDialog() == DialogResult.OK)
 					{
-						package.SaveAs(save.FileName);
+						package.SaveAs(new FileInfo(save.FileName));
 						if (ChckBoxOpenFile.Checked)
 						{
 							Process.Start(save.FileName);
@@ -533,7 +533,7 @@ namespace BookstoreApp.Views.Stock
 				catch (Exception ex)
 				{
 					Cursor = Cursors.Default;
-					FileUtil.AddLog("Kitantik Yükleme Hatası: " + ex.ToString(), forceAdd: true);
+					FileUtil.AddLog("Kitantik Yükleme Hatası: " + ex.ToString(), addToOutput: true);
 					ControlUtil.DisplayErrorMessage(ex.Message, ex.StackTrace);
 				}
 			}
