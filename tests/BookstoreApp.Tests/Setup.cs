@@ -75,6 +75,13 @@ namespace BookstoreApp.Tests
             }
         }
 
+        /// <summary>The task's result, handling the UI thread's messages until it is done.</summary>
+        public static T Await<T>(System.Threading.Tasks.Task<T> task)
+        {
+            WaitFor(() => task.IsCompleted, "the service", 20000);
+            return task.Result;
+        }
+
         public static void Pump(int milliseconds)
         {
             var watch = Stopwatch.StartNew();
@@ -116,6 +123,7 @@ namespace BookstoreApp.Tests
     {
         protected System.Collections.Generic.List<string> Dialogs;
         protected Func<Form, bool> Answer;
+        private Exception answerError;
         private System.Windows.Forms.Timer timer;
 
         [SetUp]
@@ -123,16 +131,30 @@ namespace BookstoreApp.Tests
         {
             Dialogs = new System.Collections.Generic.List<string>();
             Answer = null;
+            answerError = null;
             timer = new System.Windows.Forms.Timer { Interval = 50 };
+            var seen = new System.Collections.Generic.HashSet<Form>();
             timer.Tick += (s, e) =>
             {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && seen.Add(f)).ToList())
                 {
                     var message = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    if (message == null && Answer != null && Answer(form))
-                        continue;
-                    Dialogs.Add(message != null ? (string)message.GetValue(form) : form.Text);
-                    form.Close();
+                    // Answered from the message loop, not from this tick, so that an answer may
+                    // open further dialogs and wait.
+                    form.BeginInvoke(new Action(() =>
+                    {
+                        try
+                        {
+                            if (message == null && Answer != null && Answer(form))
+                                return;
+                        }
+                        catch (Exception ex)
+                        {
+                            answerError = ex;
+                        }
+                        Dialogs.Add(message != null ? (string)message.GetValue(form) : form.Text);
+                        form.Close();
+                    }));
                 }
             };
             timer.Start();
@@ -146,6 +168,8 @@ namespace BookstoreApp.Tests
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
                 form.Close();
             Ui.Pump(50);
+            if (answerError != null)
+                Assert.Fail("Answering a dialog failed: " + answerError);
         }
     }
 }
