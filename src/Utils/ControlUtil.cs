@@ -144,6 +144,9 @@ namespace BookstoreApp.Utils
                 // Assigning a new list rebinds the grid and resets its selection and scroll
                 // position.
                 dgv.DataSource = bindingList;
+                // Mono's grid makes new columns for the new list, so the direction goes to the
+                // column of the same name.
+                dgv.Columns[column.Name].Tag = column.Tag;
             }
             catch { }
         }

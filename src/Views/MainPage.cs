@@ -48,6 +48,8 @@ namespace BookstoreApp.Views
 
         private void ShowPage()
         {
+            // A header click binds the grid to a sorted copy; a new page goes back to the grid's own list.
+            DgvBooks.DataSource = DgvBooks.DataSourceList;
             DgvBooks.ClearItems();
             var size = PaginationView.PageSize;
             DgvBooks.AddBooks(ShelfBooks.Skip((PaginationView.CurrentPage - 1) * size).Take(size).ToList(), true);
