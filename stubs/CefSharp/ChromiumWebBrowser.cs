@@ -64,10 +64,14 @@ namespace CefSharp.WinForms
             Show(url, 200, html);
         }
 
-        /// <summary>What a page script's CefSharp.PostMessage(message) hands to the program.</summary>
-        public void PostMessage(object message)
+        /// <summary>
+        /// What a page script's CefSharp.PostMessage(message) hands to the program; like the engine,
+        /// it raises the event off the UI thread.
+        /// </summary>
+        public Task PostMessage(object message)
         {
-            JavascriptMessageReceived?.Invoke(this, new JavascriptMessageReceivedEventArgs(MainFrame, MainFrame, message));
+            var frame = MainFrame;
+            return Task.Run(() => JavascriptMessageReceived?.Invoke(this, new JavascriptMessageReceivedEventArgs(frame, frame, message)));
         }
 
         private async void Navigate(string url, bool addToHistory)
