@@ -171,5 +171,195 @@ namespace BookstoreApp.Tests
             Ui.Find<DateTimePicker>(history).Value = DateTime.Today.AddDays(-2);
             Assert.That(list.Items.Cast<ListViewItem>().Select(i => i.Text), Is.EqualTo(new[] { "http://127.0.0.1/eski" }));
         }
+    
+        private static int lastCode = new Random().Next(40000000, 90000000);
+        private static string Code() => (++lastCode).ToString();
+        private static string Nadir(string path) => "https://www.nadirkitap.com/" + path;
+
+        private static Book Store(string code, string shelf = "A", double price = 10, int quantity = 1, string name = "Kitap")
+        {
+            var book = new Book { NadirCode = code, Shelf = shelf, Price = price, Quantity = quantity, Name = name, CreationTime = DateTime.Now };
+            book.Id = Ui.Await(BookService.Insert(book)).Id;
+            return book;
+        }
+
+        private static Book Stored(string code) => Ui.Await(BookService.GetByNadirCodes(new[] { code })).SingleOrDefault();
+
+        [Test]
+        public void SellerSearchPageSyncsPricesAndOpensMissingBooks()
+        {
+            string c1 = Code(), c2 = Code(), c3 = Code();
+            Store(c1);
+            Store(c2, price: 20, quantity: 2);
+            Open();
+            string Row(string code, string price, int quantity) => $"<li><a href=\"{Nadir("kitap-adi-kitap" + code)}\">K</a><div class=\"col-md-6 col-xs-12 no-padding text-right product-list-price\">{price} TL</div><div class=\"col-md-12 no-padding text-right hidden-xs\">Stok adedi: {quantity}</div></li>";
+            Show(Current, Nadir("kitapara.php?ara=aramayap&satici=70782"), "<ul class=\"product-list\">" + Row(c1, "15,50", 3) + Row(c2, "20,00", 2) + Row(c3, "5,00", 1) + "</ul>");
+            Ui.WaitFor(() => Notified("1 kitap güncellendi"), "the notice");
+            Assert.That((Stored(c1).Price, Stored(c1).Quantity), Is.EqualTo((15.5, 3)));
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the missing book's tab");
+            var opened = (ChromeTab)Tabs.TabPages[1].Controls[0];
+            Assert.That((Ui.Find<TextBox>(opened, "TxtBoxUrl").Text, opened.CloseOnCompletion), Is.EqualTo((Nadir("kitap-adi-kitap" + c3), true)));
+        }
+
+        [Test]
+        public void SellersListPageSyncsAndInjectsItsScripts()
+        {
+            string c1 = Code(), c2 = Code();
+            Store(c1);
+            Open();
+            string Row(string code, int quantity, string shelf, string price) => $"<li><div class=\"col-md-2 text-left\">{code}<br>{quantity} adet<br>{shelf}</div><div class=\"col-md-3 clr-36 mbl-left mbl-margin-top20\">Fiyat<br>{price} TL</div></li>";
+            Show(Current, Nadir("banaozel_kitaplarim.php"), "<ul class=\"order-list mylist clear\"><li>Kitaplarım</li>" + Row(c1, 2, "B", "12,00") + Row(c2, 1, "C", "9,00") + "</ul>");
+            Ui.WaitFor(() => Notified("1 kitap güncellendi"), "the notice");
+            Assert.That((Stored(c1).Quantity, Stored(c1).Shelf, Stored(c1).Price), Is.EqualTo((2, "B", 12d)));
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the seller search page");
+            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[1], "TxtBoxUrl").Text, Is.EqualTo(Nadir("kitapara.php?ara=aramayap&satici=70782&page=1")));
+            var scripts = Current.Chrome.ExecutedScripts;
+            Assert.That(scripts.Last(), Is.EqualTo(FileUtil.GetScriptFileContent("MultipleDeleteScript")).And.Contains("ButtonMultipleDelete_Clicked"));
+            foreach (var (query, script) in new[] { ("hizli=raf", "FastUpdateShelfScript"), ("hizli=fiyat", "FastUpdatePriceScript"), ("envanter=liste", "FastUpdatePriceAndShelfScript") })
+            {
+                Show(Current, Nadir("banaozel_kitaplarim.php?" + query), "");
+                Ui.WaitFor(() => scripts.Last() == FileUtil.GetScriptFileContent(script), script);
+            }
+        }
+
+        private static string Product(string code, string price, bool editable) =>
+            $"<ul class=\"nav navbar-nav navbar-clra4\">Roman</ul><div class=\"section margin-top-20px\"><div class=\"row\"><div id=\"resimalan\"><a href=\"{WebUtil.ServiceUrl}photos/yok.jpg\"></a></div>"
+            + "<div class=\"col-md-6 no-padding mbl-padding col-xs-12\"><h1 class=\"a18\">Eski Kitap</h1><p class=\"a14\"><a>Bir Yazar</a></p>"
+            + $"<div class=\"col-md-12 no-padding\"><p class=\"col-md-9 col-xs-6 no-padding product-price\">{price} TL</p></div><div class=\"col-md-12  no-padding\"><ul class=\"msj-list col-md-6 col-xs-12 no-padding\">"
+            + $"<li>Ürün Kodu</li><li>: {code}</li><li>Stokta</li><li>: 1 adet var</li><li>Yayınevi</li><li>: <a>Yayınevi A</a>, <a>1980</a></li><li>Durum</li><li>: İkinci El</li><li>Raf Kodu:</li><li>: R5</li>"
+            + (editable ? "<li></li><li>Bilgileri Düzenle</li>" : "") + "</ul></div></div></div></div><div id=\"aciklama\">320 sayfa. 13,5x19,5 cm<br>Temiz.</div>";
+
+        [Test]
+        public void ProductPageInsertsOrUpdatesTheBook()
+        {
+            string code = Code(), twice = Code();
+            Open();
+            Show(Current, Nadir("eski-kitap-kitap" + code), Product(code, "45,00", false));
+            Ui.Pump(500);
+            Assert.That(Stored(code), Is.Null);
+            Show(Current, Nadir("eski-kitap-kitap" + code), Product(code, "45,00", true));
+            Ui.WaitFor(() => Notified("Kitap kaydedildi."), "the insert notice");
+            var book = Stored(code);
+            Assert.That((book.Name, book.Author, book.Publisher, book.PublishYear, book.Price, book.Shelf, book.Used, book.Quantity), Is.EqualTo(("Eski Kitap", "Bir Yazar", "Yayınevi A", 1980, 45d, "R5", true, 1)));
+            Assert.That((book.PageCount, book.Size, book.Category, book.Description, book.Photos.Single().SourceUrl), Is.EqualTo(("320", "13,5x19,5", "Roman", "Temiz.", WebUtil.ServiceUrl + "photos/yok.jpg")));
+
+            Show(Current, Nadir("eski-kitap-kitap" + code), Product(code, "45,00", true));
+            Ui.Pump(500);
+            Assert.That(Notified("Kitap güncellendi."), Is.False);
+            Show(Current, Nadir("eski-kitap-kitap" + code), Product(code, "50,00", true));
+            Ui.WaitFor(() => Notified("Kitap güncellendi."), "the update notice");
+            Assert.That(Stored(code).Price, Is.EqualTo(50));
+
+            Store(twice, "X");
+            Store(twice, "Y");
+            Show(Current, Nadir("eski-kitap-kitap" + twice), Product(twice, "45,00", true));
+            Ui.WaitFor(() => Dialogs.Any(d => d.StartsWith("2 adet kitap bulunduğu")), "the report");
+            Assert.That(System.IO.File.ReadAllText("BookWarnings.txt"), Does.Contain("Nadir Kodu: " + twice));
+        }
+
+        [Test]
+        public void SoldPageSavesOrdersOnceTheirBooksAreCurrent()
+        {
+            string order = Code(), c1 = Code(), c2 = Code();
+            string Row(string code, string price, int quantity) => $"<li><div><div><span>01.01.2001<br>10:30<br><a href=\"banaozel_siparis.php?sipno={order}\">{order}</a></span></div><div><a href=\"{Nadir("kitap-kitap" + code)}\">{code} - Kitap</a></div><div>Alıcı</div><div><font>{price} TL</font></div><div><font>{quantity}</font></div></div></li>";
+            string Sold() => "<ul class=\"order-list mylist\"><li>Satışlar</li>" + Row(c1, "15,50", 2) + Row(c2, "30,00", 1) + "</ul>";
+            Store(c1);
+            Open();
+            Show(Current, Nadir("banaozel_sattiklarim.php?filtre=kargobekleyen"), Sold());
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the missing book's page");
+            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[1], "TxtBoxUrl").Text, Is.EqualTo(Nadir("kitap-kitap" + c2)));
+            Assert.That(Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })), Is.Empty);
+
+            Store(c2);
+            Show(Current, Nadir("banaozel_sattiklarim.php?filtre=kargobekleyen"), Sold());
+            Ui.WaitFor(() => Notified("Satışlar kaydedildi"), "the new order");
+            var sale = Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })).Single();
+            Assert.That((sale.PaidPrice, sale.Status, sale.CreatedAt, sale.Items.Count), Is.EqualTo((61d, Enums.SaleStatus.CargoWaiting, new DateTime(2001, 1, 1, 10, 30, 0), 2)));
+            Show(Current, Nadir("banaozel_sattiklarim.php?filtre=tamamlanan"), Sold());
+            Ui.WaitFor(() => Notified("Satışlar güncellendi"), "the changed order");
+            Assert.That(Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })).Single().Status, Is.EqualTo(Enums.SaleStatus.Completed));
+            Show(Current, Nadir("banaozel_sattiklarim.php?filtre=bilinmez"), Sold());
+            Ui.WaitFor(() => Dialogs.Contains("Filtre: bilinmez"), "the filter error");
+        }
+
+        [Test]
+        public void DeletedPageRemovesItsBooksAndGoesOn()
+        {
+            string c1 = Code(), c2 = Code();
+            Store(c1);
+            Store(c2);
+            Open();
+            string Deleted(params string[] codes) => "<ul class=\"order-list mylist clear\">" + string.Concat(codes.Select(c => $"<li><div class=\"col-md-2 text-left bold\">{c}<br>Kitap</div></li>")) + "</ul>";
+            Show(Current, Nadir("banaozel_kitaplarim_silinenler.php"), Deleted(c1, c2, Code()));
+            Ui.WaitFor(() => Notified("2 kitap silindi."), "the count");
+            Assert.That((Stored(c1), Stored(c2)), Is.EqualTo(((Book)null, (Book)null)));
+            page.ChckBoxSwitchPage.Checked = true;
+            Show(Current, Nadir("banaozel_kitaplarim_silinenler.php?page=3"), Deleted(Code()));
+            Ui.WaitFor(() => Notified("Hiç kitap silinmedi"), "the empty count");
+            WaitForAddress(Current, Nadir("banaozel_kitaplarim_silinenler.php?page=4"));
+        }
+
+        [Test]
+        public void ScriptMessagesUpdateShelfAndPrice()
+        {
+            string code = Code(), unknown = Code();
+            Store(code);
+            Open();
+            Show(Current, Nadir("banaozel_kitaplarim.php?hizli=raf"), "");
+            foreach (var (message, value, notice) in new[] { ("ButtonFastUpdateShelf_Clicked", "B", "Kitap rafı güncellendi"), ("ButtonFastUpdateShelf_Clicked", "B", "Aynı raf"), ("ButtonFastUpdatePrice_Clicked", "30,00", "Kitap fiyatı güncellendi"), ("ButtonFastUpdatePrice_Clicked", "30,00", "Aynı fiyat") })
+            {
+                Current.Chrome.PostMessage(new List<object> { message, code, value });
+                Ui.WaitFor(() => Notified(notice), notice);
+            }
+            Assert.That((Stored(code).Shelf, Stored(code).Price), Is.EqualTo(("B", 30d)));
+            Current.Chrome.PostMessage(new List<object> { "ButtonFastUpdatePrice_Clicked", unknown, "5,00" });
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the unknown book's page");
+            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[1], "TxtBoxUrl").Text, Does.EndWith("urunkodu=" + unknown));
+            Current.Chrome.PostMessage(new List<object> { "ButtonMultipleDelete_Clicked" });
+            Ui.WaitFor(() => Tabs.TabCount == 3, "the deleted page");
+            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[2], "TxtBoxUrl").Text, Is.EqualTo(Nadir("banaozel_kitaplarim_silinenler.php")));
+            // A tab in the background has no window yet, as on Windows; looking at it creates one.
+            Tabs.SelectedIndex = 2;
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the deleted page to close", 15000);
+        }
+
+        [Test]
+        public void KitantikProductsTableStoresTheCodes()
+        {
+            string shelf = "K" + Code(), code = Code();
+            Store(null, shelf, name: "Kitantik Kitabı");
+            Open();
+            Show(Current, "https://www.kitantik.com/store/products/list", "<table id=\"productTable\"><thead><tr><th id=\"_name\">Ad</th><th id=\"_sellerShelfCode\">Raf</th><th id=\"_price\">Fiyat</th></tr></thead>"
+                + $"<tbody><tr><td><a>Kitantik Kitabı</a><div><span>#{code.Substring(0, 2)}-{code.Substring(2)}</span></div></td><td>{shelf}</td><td>10,00</td></tr></tbody></table>");
+            Ui.WaitFor(() => Dialogs.Contains("{\"" + code + "\":1}"), "the result");
+            Assert.That(Ui.Await(BookService.GetListByShelf(shelf)).Single().KitantikCode, Is.EqualTo(code));
+        }
+
+        [Test]
+        public void GoToBookByNadirCodeLoadsTheFirstResult()
+        {
+            string code = Code(), missing = Code();
+            Open();
+            string Search(string c) => Nadir("kitapara.php?ara=aramayap&satici=0&tip=urunkodu&urunkodu=" + c);
+            page.GoToBookByNadirCode(code);
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the search tab");
+            var tab = (ChromeTab)Tabs.TabPages[1].Controls[0];
+            Show(tab, Search(code), $"<h4 class=\"break-work\"><a href=\"{Nadir("kitap-kitap" + code)}\">K</a></h4>");
+            WaitForAddress(tab, Nadir("kitap-kitap" + code));
+            page.GoToBookByNadirCode(missing, true, true);
+            Ui.WaitFor(() => Tabs.TabCount == 3, "the second search tab");
+            tab = (ChromeTab)Tabs.TabPages[2].Controls[0];
+            Show(tab, Search(missing), "Sonuç yok");
+            Ui.WaitFor(() => Dialogs.Contains("Nadir Ürün Kodu: " + missing), "the report");
+            Assert.That((tab.CloseOnCompletion, Tabs.TabCount), Is.EqualTo((false, 3)));
+        }
+
+        [Test]
+        public void SignedOutNadirPageLoadsTheLoginLink()
+        {
+            Open();
+            Show(Current, Nadir("index.php"), "<div><span class=\"btn-profile\">Profil</span> <div><a href=\"uye_giris.php\">Giriş Yap</a> <a href=\"uye_ol.php\">Kayıt Ol</a></div></div>");
+            WaitForAddress(Current, Nadir("uye_giris.php"));
+        }
     }
 }
