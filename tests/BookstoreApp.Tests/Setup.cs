@@ -163,6 +163,8 @@ namespace BookstoreApp.Tests
         [TearDown]
         public void CloseWindows()
         {
+            if (TestContext.CurrentContext.Result.Outcome.Status != NUnit.Framework.Interfaces.TestStatus.Passed)
+                TestContext.Out.WriteLine("Dialogs: " + string.Join(" | ", Dialogs));
             timer.Stop();
             timer.Dispose();
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
