@@ -91,6 +91,14 @@ namespace BookstoreApp.Tests
             grid.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == menuItem).PerformClick();
         }
 
+        private static MainPage Command(string text)
+        {
+            var main = new MainPage();
+            main.Show();
+            Ui.Find<ToolStrip>(main).Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick();
+            return main;
+        }
+
         private static Book Reload(Book book) => Ui.Await(BookService.GetListByIds(new[] { book.Id })).Single();
 
         [Test]
@@ -226,9 +234,7 @@ namespace BookstoreApp.Tests
             var book = Store(shelf, 1)[0];
             book.Category = "Kategori " + shelf;
             Ui.Await(BookService.Update(book, true));
-            var main = new MainPage();
-            main.Show();
-            Ui.Find<ToolStrip>(main).Items.Cast<ToolStripItem>().First(i => i.Text == "Kategoriler").PerformClick();
+            Command("Kategoriler");
             Ui.WaitFor(() => Application.OpenForms.OfType<CategoriesPage>().Any(), "the categories page");
             var page = Application.OpenForms.OfType<CategoriesPage>().Single();
             var grid = Ui.Find<DataGridView>(page, "DgvCategories");
@@ -291,9 +297,7 @@ namespace BookstoreApp.Tests
             foreach (var (book, index) in books.Zip(new[] { 5, 150, 249 }, (b, i) => (b, i)))
                 Ui.Await(BookService.UpdateNadirCode(book.Id, codes[index]));
             System.IO.File.WriteAllText("Book_NadirCodes.csv", string.Join("\r\n", codes.Select(c => "\"" + c + "\"")));
-            var main = new MainPage();
-            main.Show();
-            Ui.Find<ToolStrip>(main).Items.Cast<ToolStripItem>().First(i => i.Text == "Nadir Kodlarıyla Sil").PerformClick();
+            Command("Nadir Kodlarıyla Sil");
             Ui.WaitFor(() => Dialogs.Contains("3"), "the count");
             Assert.That(Ui.Await(BookService.GetListByShelf(shelf)), Is.Empty);
         }
@@ -301,9 +305,7 @@ namespace BookstoreApp.Tests
         [Test]
         public void NewBookIsStoredWithItsPhotos()
         {
-            var main = new MainPage();
-            main.Show();
-            Ui.Find<ToolStrip>(main).Items.Cast<ToolStripItem>().First(i => i.Text == "Yeni Kitap").PerformClick();
+            Command("Yeni Kitap");
             var page = Application.OpenForms.OfType<BookCreatePage>().Single();
             var shelf = NewShelf();
             Type(page, "TxtBoxName", "Yeni Kitap");
@@ -337,13 +339,8 @@ namespace BookstoreApp.Tests
         {
             var shelf = NewShelf();
             Store(shelf, 12);
-            var main = new MainPage();
-            main.Show();
-            var shelfs = Ui.Find<ListBox>(main);
-            Ui.WaitFor(() => shelfs.Items.Contains(shelf), "the shelf list");
-            shelfs.SelectedItem = shelf;
-            var grid = Ui.Find<DgvBooks>(main);
-            Ui.WaitFor(() => grid.Rows.Count == 10, "the first page");
+            var grid = OpenShelf(shelf, 10);
+            var main = grid.FindForm();
             var pager = Ui.Find<PaginationView>(main);
             Assert.That(Ui.Find<Label>(pager).Text, Is.EqualTo("1/2"));
             Ui.Find<Button>(pager, ">").PerformClick();
