@@ -58,21 +58,20 @@ namespace BookstoreApp.Controls
         {
             this.AllowUserToAddRows = false;
             this.AllowUserToDeleteRows = false;
-            // The styles name the grid's font, which Mono's grid does not fill in for them.
-            this.DefaultCellStyle = new DataGridViewCellStyle()
+            // The styles start from the grid's own, whose font and colours Mono's grid does not fill
+            // in for a new style.
+            this.DefaultCellStyle = new DataGridViewCellStyle(this.DefaultCellStyle)
             {
-                Font = this.Font,
                 Alignment = DataGridViewContentAlignment.MiddleCenter,
                 WrapMode = DataGridViewTriState.True
             };
-            this.RowHeadersDefaultCellStyle = new DataGridViewCellStyle()
+            this.RowHeadersDefaultCellStyle = new DataGridViewCellStyle(this.RowHeadersDefaultCellStyle)
             {
                 Font = new Font("Microsoft Sans Serif", 8F)
             };
             RowHeadersWidth = 50;
-            this.ColumnHeadersDefaultCellStyle = new DataGridViewCellStyle()
+            this.ColumnHeadersDefaultCellStyle = new DataGridViewCellStyle(this.ColumnHeadersDefaultCellStyle)
             {
-                Font = this.Font,
                 Alignment = DataGridViewContentAlignment.MiddleCenter
             };
             this.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
