@@ -11,17 +11,13 @@ namespace CefSharp
 
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
         public static bool Initialize(CefSettings settings)
         {
-            IsInitialized = true;
             return true;
         }
 
         public static void Shutdown()
         {
-            IsInitialized = false;
         }
     }
 
@@ -59,7 +55,7 @@ namespace CefSharp
 
     public enum CefMenuCommand
     {
-        NotFound = -1, Back = 100, Forward = 101, Reload = 102, Undo = 110, Redo = 111, Cut = 112, Copy = 113, Paste = 114, SelectAll = 117, Print = 131, ViewSource = 132
+        Back = 100, Forward = 101, Reload = 102, Undo = 110, Redo = 111, Cut = 112, Copy = 113, Paste = 114, SelectAll = 117, Print = 131, ViewSource = 132
     }
 
     public enum CefEventFlags { None = 0 }
@@ -115,7 +111,6 @@ namespace CefSharp
         public FrameLoadEndEventArgs(IBrowser browser, IFrame frame, int httpStatusCode) { Browser = browser; Frame = frame; HttpStatusCode = httpStatusCode; }
         public IBrowser Browser { get; }
         public IFrame Frame { get; }
-        public string Url => Frame.Url;
         public int HttpStatusCode { get; }
     }
 

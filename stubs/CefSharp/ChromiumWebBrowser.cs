@@ -15,11 +15,6 @@ namespace CefSharp.WinForms
         private int historyIndex = -1;
         private bool isLoading;
 
-        public ChromiumWebBrowser(string address = null)
-        {
-            if (!string.IsNullOrEmpty(address)) Load(address);
-        }
-
         public string Address { get; private set; }
         public bool CanGoBack => historyIndex > 0;
         public bool CanGoForward => historyIndex < history.Count - 1;

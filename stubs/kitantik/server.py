@@ -2,7 +2,8 @@
 """Stand-in for the Kitantik store's seller pages that ExportPage drives through Selenium (the store can't be
 reached from here). An HTTPS server with a self-signed certificate made when it starts.
 
-GET  /login                      sign-in form; signing in checks nothing and remembers the browser by a cookie
+GET  /login                      sign-in form; signing in checks nothing, remembers the browser by a cookie
+                                 and shows the product form in place
 GET  /store/product/new/book     the product form (a browser that has not signed in is sent to /login)
 POST /store/product/new/book     stores the product and shows its page with its code
 GET  /store/product/<code>       the product's page
@@ -60,6 +61,25 @@ var subs = %s;
 root.addEventListener('change', function () {
   sub.innerHTML = '';
   (subs[root.value] || []).forEach(function (s) { sub.add(new Option(s, s)); });
+});
+</script>"""
+
+
+# Signing in shows the product form before the click that sent the form returns, as the program looks for
+# the form's fields right after that click.
+LOGIN = """<form id="login-form" method="post" action="/login"><input name="userName"><input type="password" name="password">
+<label><input type="checkbox" id="kitantik-remme-param" name="remember" value="1">Beni hatırla</label>
+<button type="submit">Giriş Yap</button></form><script>
+document.getElementById('login-form').addEventListener('submit', function (e) {
+  e.preventDefault();
+  var request = new XMLHttpRequest();
+  request.open('POST', '/login', false);
+  request.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+  request.send(new URLSearchParams(new FormData(this)).toString());
+  history.replaceState(null, '', request.responseURL);
+  document.open();
+  document.write(request.responseText);
+  document.close();
 });
 </script>"""
 
@@ -124,10 +144,7 @@ class Handler(BaseHTTPRequestHandler):
     def do_GET(self):
         path = urllib.parse.urlsplit(self.path).path
         if path == "/login":
-            return self.send(200, PAGE % ("Giriş", '<form id="login-form" method="post" action="/login">'
-                                          '<input name="userName"><input type="password" name="password">'
-                                          '<label><input type="checkbox" id="kitantik-remme-param" name="remember">Beni hatırla</label>'
-                                          '<button type="submit">Giriş Yap</button></form>'))
+            return self.send(200, PAGE % ("Giriş", LOGIN))
         if not self.signed_in():
             return self.redirect("/login")
         if path == "/store/product/new/book":
@@ -145,7 +162,8 @@ class Handler(BaseHTTPRequestHandler):
         if path == "/login":
             session = uuid.uuid4().hex
             SESSIONS.add(session)
-            return self.redirect("/store/product/new/book", [("Set-Cookie", "kitantik-session=%s; Path=/; Secure" % session)])
+            remember = "; Max-Age=2592000" if "remember=" in body.decode("utf-8") else ""
+            return self.redirect("/store/product/new/book", [("Set-Cookie", "kitantik-session=%s; Path=/; Secure%s" % (session, remember))])
         if path != "/store/product/new/book" or not self.signed_in():
             return self.redirect("/login")
         message = email.parser.BytesParser(policy=email.policy.HTTP).parsebytes(
