@@ -313,7 +313,7 @@ class Handler(BaseHTTPRequestHandler):
     def r_Photo_UpdateFileByPath(self, f, files):
         for book in STORE["books"]:
             for photo in book.get("Photos", []):
-                if f["url"] in (photo.get("Url"), photo.get("SourceUrl")):
+                if f["url"] in (photo.get("Url"), photo.get("SourceUrl")) and photo.get("SourceUrl"):
                     self.fetch_file(photo)
                     return response(record_id=book["Id"])
         raise Failure("No photo at " + f["url"])

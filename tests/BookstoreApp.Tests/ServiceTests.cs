@@ -64,6 +64,14 @@ namespace BookstoreApp.Tests
             foreach (var photo in stored.Photos)
                 widths.Add((await photo.GetContent()).Width);
             Assert.That(widths, Is.EqualTo(new[] { 20, 30 }));
+
+            var copy = new Book { Name = "Kopya", Photos = { new Photo { Name = Unique() + ".png", SourceUrl = stored.Photos[1].Url, Url = stored.Photos[1].Url, Source = MediaSource.Web } } };
+            copy.Id = (await BookService.Insert(copy)).Id;
+            Assert.That((await BookService.UpdatePhotoFileByPath(stored.Photos[1].Url)).State, Is.EqualTo(ResponseState.Success));
+            var fetched = (await BookService.GetListByIds(new[] { copy.Id })).Single().Photos.Single();
+            Assert.That((fetched.Source, fetched.Url), Is.EqualTo((MediaSource.RemoteServer, WebUtil.ServiceUrl + "photos/" + fetched.Name)));
+            Assert.That((await fetched.GetContent()).Width, Is.EqualTo(30));
+            Assert.That((await BookService.UpdatePhotoFileByPath(WebUtil.ServiceUrl + "photos/none")).State, Is.EqualTo(ResponseState.Failed));
         }
 
         [Test]
