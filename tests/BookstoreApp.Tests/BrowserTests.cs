@@ -199,6 +199,12 @@ namespace BookstoreApp.Tests
             Ui.WaitFor(() => Tabs.TabCount == 2, "the missing book's tab");
             var opened = (ChromeTab)Tabs.TabPages[1].Controls[0];
             Assert.That((Ui.Find<TextBox>(opened, "TxtBoxUrl").Text, opened.CloseOnCompletion), Is.EqualTo((Nadir("kitap-adi-kitap" + c3), true)));
+            // A tab in the background has no window yet, as on Windows; looking at it creates one.
+            Tabs.SelectedIndex = 1;
+            Ui.WaitFor(() => opened.Chrome.MenuHandler != null, "the opened tab");
+            Show(opened, Nadir("kitap-adi-kitap" + c3), Product(c3, "5,00", true));
+            Ui.WaitFor(() => Tabs.TabCount == 1, "the imported book's tab to close");
+            Assert.That(Stored(c3).Price, Is.EqualTo(5));
         }
 
         [Test]
