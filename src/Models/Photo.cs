@@ -1,7 +1,6 @@
 using BookstoreApp.Utils;
 using System.Drawing;
 using System.IO;
-using System.Net.Http;
 using System.Threading.Tasks;
 using static BookstoreApp.Utils.Enums;
 
@@ -9,7 +8,6 @@ namespace BookstoreApp.Models
 {
     public class Photo
     {
-        private static readonly HttpClient Client = new HttpClient();
         private Image content;
 
         public string Name { get; set; }
@@ -30,7 +28,7 @@ namespace BookstoreApp.Models
                 if (Source == MediaSource.Local)
                     content = await FileUtil.ReadImageFileAsync(Path.Combine(FileUtil.GetImageFolder(), Name));
                 else
-                    content = Image.FromStream(new MemoryStream(await Client.GetByteArrayAsync(Url)));
+                    content = Image.FromStream(new MemoryStream(await WebUtil.Client.GetByteArrayAsync(Url)));
             }
             catch (System.Exception) { }
             return content;

@@ -3,7 +3,6 @@ using BookstoreApp.Services;
 using HtmlAgilityPack;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web;
 
@@ -11,8 +10,6 @@ namespace BookstoreApp.Utils
 {
     public static class SearchUtil
     {
-        private static readonly HttpClient Client = new HttpClient();
-
         /// <summary>
         /// The books stored in the web service with the same Nadir code as the given book.
         /// </summary>
@@ -28,7 +25,7 @@ namespace BookstoreApp.Utils
         public static async Task SetBookPropertiesFromDrProductPage(Book book)
         {
             var doc = new HtmlDocument();
-            doc.LoadHtml(await Client.GetStringAsync(book.DetailUrl));
+            doc.LoadHtml(await WebUtil.Client.GetStringAsync(book.DetailUrl));
             var items = doc.DocumentNode.SelectNodes("//ul[contains(@class,'product-property')]/li") ?? Enumerable.Empty<HtmlNode>();
             foreach (var item in items)
             {

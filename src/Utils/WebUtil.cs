@@ -13,7 +13,7 @@ namespace BookstoreApp.Utils
     /// </summary>
     public static class WebUtil
     {
-        private static readonly HttpClient Client = new HttpClient();
+        internal static readonly HttpClient Client = new HttpClient();
 
         /// <summary>
         /// Base address of the service, from the ServiceUrl setting.

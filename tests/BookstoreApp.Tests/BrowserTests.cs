@@ -44,11 +44,6 @@ namespace BookstoreApp.Tests
 
         private void WaitForAddress(ChromeTab tab, string address) => Ui.WaitFor(() => tab.Chrome.Address == address, address);
 
-        private static bool Notified(string message) =>
-            Application.OpenForms.OfType<NotificationPage>().Any(n => Ui.Field<string>(n, "Message") == message);
-
-        private static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
         private bool Prompt(Form form, string caption, string answer)
         {
             if (form.Text != caption)

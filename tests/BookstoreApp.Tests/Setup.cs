@@ -160,6 +160,10 @@ namespace BookstoreApp.Tests
             timer.Start();
         }
 
+        /// <summary>Whether a notification with this message is showing.</summary>
+        protected static bool Notified(string message) =>
+            Application.OpenForms.OfType<BookstoreApp.Views.NotificationPage>().Any(n => Ui.Field<string>(n, "Message") == message);
+
         [TearDown]
         public void CloseWindows()
         {

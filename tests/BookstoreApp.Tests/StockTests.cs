@@ -49,11 +49,6 @@ namespace BookstoreApp.Tests
             return true;
         }
 
-        private static bool Notified(string message)
-        {
-            return Application.OpenForms.OfType<NotificationPage>().Any(n => Ui.Field<string>(n, "Message") == message);
-        }
-
         private static void Click(Form form, string text) => Ui.All(form).OfType<Button>().First(b => b.Text == text).PerformClick();
 
         private static void Type(Form form, string name, string text) => Ui.Find<TextBox>(form, name).Text = text;
