@@ -94,6 +94,7 @@ namespace BookstoreApp.Controls
             this.CellMouseEnter += new DataGridViewCellEventHandler(this.DgvSearchResults_CellMouseEnter);
             this.CellMouseLeave += new DataGridViewCellEventHandler(this.DgvSearchResults_CellMouseLeave);
             this.CellMouseMove += new DataGridViewCellMouseEventHandler(this.DgvSearchResults_CellMouseMove);
+            this.MouseDown += new MouseEventHandler(this.Dgv_MouseDown);
         }
         private void LoadRightMenu()
         {

@@ -38,7 +38,7 @@ namespace BookstoreApp.Models
         public string NadirCode { get; set; }
         public string KitantikCode { get; set; }
         public bool IsDetailed { get; set; }
-        public DateTime CreationTime { get; set; }
+        public DateTime CreationTime { get; set; } = DateTime.Now;
         public DateTime UpdatedTime { get; set; }
         [Ignore]
         public List<Photo> Photos { get; set; } = new List<Photo>();

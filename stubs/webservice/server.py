@@ -21,6 +21,10 @@ STORE = {}
 TABLES = ("books", "categories", "customers", "gifts", "sales", "devices")
 QUOTED = ("bookJson", "bookListJson", "customerJson", "giftJson", "saleJson")
 KEPT_WHEN_EMPTY = ("StockCode", "NadirCode", "KitantikCode", "CreationTime")
+SALE_KEPT_WHEN_EMPTY = ("CreatedAt", "PaidPrice")
+# A book's text fields; the shop's service keeps them as text, so one never given a value is empty.
+TEXT_FIELDS = ("Barcode", "Name", "Author", "Editor", "Translator", "Publisher", "PublishPlace", "PageCount", "Language",
+               "Size", "Category", "Condition", "Shelf", "Binding", "Feature", "Description", "DetailUrl")
 EMPTY_TIME = "0001-01-01T00:00:00"
 
 
@@ -40,6 +44,10 @@ def load():
 
 
 def save():
+    for book in STORE["books"]:
+        for key in TEXT_FIELDS:
+            if book.get(key) is None:
+                book[key] = ""
     with open(os.path.join(ARGS.data, "store.json"), "w", encoding="utf-8") as f:
         json.dump(STORE, f, ensure_ascii=False)
 
@@ -61,7 +69,13 @@ def response(state=1, record_id=0, message="", content=None):
 
 
 def is_empty(value):
-    return value in (None, "", EMPTY_TIME) or str(value).startswith(EMPTY_TIME)
+    return value in (None, "", EMPTY_TIME, 0) or str(value).startswith(EMPTY_TIME)
+
+
+def keep_when_empty(sent, stored, keys):
+    for key in keys:
+        if is_empty(sent.get(key)):
+            sent[key] = stored.get(key)
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -206,9 +220,7 @@ class Handler(BaseHTTPRequestHandler):
     def r_BookUpdate(self, f, files):
         sent = json.loads(f["bookJson"])
         book = find("books", sent["Id"])
-        for key in KEPT_WHEN_EMPTY:
-            if is_empty(sent.get(key)):
-                sent[key] = book.get(key)
+        keep_when_empty(sent, book, KEPT_WHEN_EMPTY)
         photos = self.take_photos(sent.get("Photos") or [], files)
         if f.get("deletePhotosIfNotExist", "1") == "0":
             same = lambda p, q: p.get("Name") == q.get("Name") or (p.get("SourceUrl") and p.get("SourceUrl") == q.get("SourceUrl"))
@@ -405,6 +417,7 @@ class Handler(BaseHTTPRequestHandler):
 
     def r_Sale_UpdateAll(self, f, files):
         for sale in json.loads(f["salesJson"]):
+            keep_when_empty(sale, find("sales", sale["Id"]), SALE_KEPT_WHEN_EMPTY)
             self.replace("sales", sale)
         return response()
 

@@ -91,6 +91,10 @@ namespace BookstoreApp.Tests
             var handler = tab.Chrome.MenuHandler;
             handler.OnContextMenuCommand(tab.Chrome, null, null, new LinkParams(), (CefSharp.CefMenuCommand)26502, CefSharp.CefEventFlags.None);
             Assert.That(Clipboard.GetText(), Is.EqualTo("http://127.0.0.1/link"));
+            handler.OnContextMenuCommand(tab.Chrome, null, null, new LinkParams(), (CefSharp.CefMenuCommand)26501, CefSharp.CefEventFlags.None);
+            Ui.WaitFor(() => Tabs.TabCount == 2, "the link's tab");
+            WaitForAddress((ChromeTab)Tabs.TabPages[1].Controls[0], "http://127.0.0.1/link");
+            Assert.That(Tabs.SelectedIndex, Is.EqualTo(0));
         }
 
         private class LinkParams : CefSharp.IContextMenuParams
@@ -173,7 +177,7 @@ namespace BookstoreApp.Tests
 
         private static Book Store(string code, string shelf = "A", double price = 10, int quantity = 1, string name = "Kitap")
         {
-            var book = new Book { NadirCode = code, Shelf = shelf, Price = price, Quantity = quantity, Name = name, CreationTime = DateTime.Now };
+            var book = new Book { NadirCode = code, Shelf = shelf, Price = price, Quantity = quantity, Name = name };
             book.Id = Ui.Await(BookService.Insert(book)).Id;
             return book;
         }
@@ -193,10 +197,9 @@ namespace BookstoreApp.Tests
             Assert.That((Stored(c1).Price, Stored(c1).Quantity), Is.EqualTo((15.5, 3)));
             Ui.WaitFor(() => Tabs.TabCount == 2, "the missing book's tab");
             var opened = (ChromeTab)Tabs.TabPages[1].Controls[0];
-            Assert.That((Ui.Find<TextBox>(opened, "TxtBoxUrl").Text, opened.CloseOnCompletion), Is.EqualTo((Nadir("kitap-adi-kitap" + c3), true)));
-            // A tab in the background has no window yet, as on Windows; looking at it creates one.
-            Tabs.SelectedIndex = 1;
-            Ui.WaitFor(() => opened.Chrome.MenuHandler != null, "the opened tab");
+            // The tab loads in the background; its page can't be fetched here, so it is then handed over.
+            WaitForAddress(opened, Nadir("kitap-adi-kitap" + c3));
+            Assert.That((Tabs.SelectedIndex, opened.CloseOnCompletion), Is.EqualTo((0, true)));
             Show(opened, Nadir("kitap-adi-kitap" + c3), Product(c3, "5,00", true));
             Ui.WaitFor(() => Tabs.TabCount == 1, "the imported book's tab to close");
             Assert.That(Stored(c3).Price, Is.EqualTo(5));
@@ -262,26 +265,32 @@ namespace BookstoreApp.Tests
         public void SoldPageSavesOrdersOnceTheirBooksAreCurrent()
         {
             string order = Code(), c1 = Code(), c2 = Code();
-            string Row(string code, string price, int quantity) => $"<li><div><div><span>01.01.2001<br>10:30<br><a href=\"banaozel_siparis.php?sipno={order}\">{order}</a></span></div><div><a href=\"{Nadir("kitap-kitap" + code)}\">{code} - Kitap</a></div><div>Alıcı</div><div><font>{price} TL</font></div><div><font>{quantity}</font></div></div></li>";
+            string Row(string code, string price, int quantity) => $"<li><div><div><span>13.12.2026<br>10:30<br><a href=\"banaozel_siparis.php?sipno={order}\">{order}</a></span></div><div><a href=\"{Nadir("kitap-kitap" + code)}\">{code} - Kitap</a></div><div>Alıcı</div><div><font>{price} TL</font></div><div><font>{quantity}</font></div></div></li>";
             string Sold() => "<ul class=\"order-list mylist\"><li>Satışlar</li>" + Row(c1, "15,50", 2) + Row(c2, "30,00", 1) + "</ul>";
             Store(c1);
             Open();
             Show(Current, Nadir("banaozel_sattiklarim.php?filtre=kargobekleyen"), Sold());
             Ui.WaitFor(() => Tabs.TabCount == 2, "the missing book's page");
-            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[1], "TxtBoxUrl").Text, Is.EqualTo(Nadir("kitap-kitap" + c2)));
+            var opened = (ChromeTab)Tabs.TabPages[1].Controls[0];
+            WaitForAddress(opened, Nadir("kitap-kitap" + c2));
             Assert.That(Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })), Is.Empty);
 
-            Store(c2);
+            Show(opened, Nadir("kitap-kitap" + c2), Product(c2, "30,00", true));
+            Ui.WaitFor(() => Tabs.TabCount == 1, "the imported book's tab to close");
             Show(Current, Nadir("banaozel_sattiklarim.php?filtre=kargobekleyen"), Sold());
             Ui.WaitFor(() => Notified("Satışlar kaydedildi"), "the new order");
+            var created = new DateTime(2026, 12, 13, 10, 30, 0);
             var sale = Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })).Single();
-            Assert.That((sale.PaidPrice, sale.Status, sale.CreatedAt, sale.Items.Count), Is.EqualTo((61d, Enums.SaleStatus.CargoWaiting, new DateTime(2001, 1, 1, 10, 30, 0), 2)));
+            Assert.That((sale.PaidPrice, sale.Status, sale.CreatedAt, sale.Items.Count), Is.EqualTo((61d, Enums.SaleStatus.CargoWaiting, created, 2)));
             Show(Current, Nadir("banaozel_sattiklarim.php?filtre=tamamlanan"), Sold());
             Ui.WaitFor(() => Notified("Satışlar güncellendi"), "the changed order");
-            Assert.That(Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })).Single().Status, Is.EqualTo(Enums.SaleStatus.Completed));
+            sale = Ui.Await(SaleService.GetList(Enums.SalePlatform.Nadir, new List<string> { order })).Single();
+            Assert.That((sale.Status, sale.PaidPrice, sale.CreatedAt), Is.EqualTo((Enums.SaleStatus.Completed, 61d, created)));
             Show(Current, Nadir("banaozel_sattiklarim.php?filtre=bilinmez"), Sold());
             Ui.WaitFor(() => Dialogs.Contains("Filtre: bilinmez"), "the filter error");
         }
+
+        private static string Deleted(params string[] codes) => "<ul class=\"order-list mylist clear\">" + string.Concat(codes.Select(c => $"<li><div class=\"col-md-2 text-left bold\">{c}<br>Kitap</div></li>")) + "</ul>";
 
         [Test]
         public void DeletedPageRemovesItsBooksAndGoesOn()
@@ -290,7 +299,6 @@ namespace BookstoreApp.Tests
             Store(c1);
             Store(c2);
             Open();
-            string Deleted(params string[] codes) => "<ul class=\"order-list mylist clear\">" + string.Concat(codes.Select(c => $"<li><div class=\"col-md-2 text-left bold\">{c}<br>Kitap</div></li>")) + "</ul>";
             Show(Current, Nadir("banaozel_kitaplarim_silinenler.php"), Deleted(c1, c2, Code()));
             Ui.WaitFor(() => Notified("2 kitap silindi."), "the count");
             Assert.That((Stored(c1), Stored(c2)), Is.EqualTo(((Book)null, (Book)null)));
@@ -303,24 +311,27 @@ namespace BookstoreApp.Tests
         [Test]
         public void ScriptMessagesUpdateShelfAndPrice()
         {
-            string code = Code(), unknown = Code();
+            string code = Code(), unknown = Code(), deleted = Code();
             Store(code);
+            Store(deleted);
             Open();
             Show(Current, Nadir("banaozel_kitaplarim.php?hizli=raf"), "");
-            foreach (var (message, value, notice) in new[] { ("ButtonFastUpdateShelf_Clicked", "B", "Kitap rafı güncellendi"), ("ButtonFastUpdateShelf_Clicked", "B", "Aynı raf"), ("ButtonFastUpdatePrice_Clicked", "30,00", "Kitap fiyatı güncellendi"), ("ButtonFastUpdatePrice_Clicked", "30,00", "Aynı fiyat") })
+            foreach (var (message, value, notice) in new[] { ("ButtonFastUpdateShelf_Clicked", "B", "Kitap rafı güncellendi"), ("ButtonFastUpdateShelf_Clicked", "B", "Aynı raf"), ("ButtonFastUpdatePrice_Clicked", "62,50", "Kitap fiyatı güncellendi"), ("ButtonFastUpdatePrice_Clicked", "62,50", "Aynı fiyat") })
             {
                 Current.Chrome.PostMessage(new List<object> { message, code, value });
                 Ui.WaitFor(() => Notified(notice), notice);
             }
-            Assert.That((Stored(code).Shelf, Stored(code).Price), Is.EqualTo(("B", 30d)));
+            Assert.That((Stored(code).Shelf, Stored(code).Price), Is.EqualTo(("B", 62.5)));
             Current.Chrome.PostMessage(new List<object> { "ButtonFastUpdatePrice_Clicked", unknown, "5,00" });
             Ui.WaitFor(() => Tabs.TabCount == 2, "the unknown book's page");
             Assert.That(Ui.Find<TextBox>(Tabs.TabPages[1], "TxtBoxUrl").Text, Does.EndWith("urunkodu=" + unknown));
             Current.Chrome.PostMessage(new List<object> { "ButtonMultipleDelete_Clicked" });
             Ui.WaitFor(() => Tabs.TabCount == 3, "the deleted page");
-            Assert.That(Ui.Find<TextBox>(Tabs.TabPages[2], "TxtBoxUrl").Text, Is.EqualTo(Nadir("banaozel_kitaplarim_silinenler.php")));
-            // A tab in the background has no window yet, as on Windows; looking at it creates one.
-            Tabs.SelectedIndex = 2;
+            var helper = (ChromeTab)Tabs.TabPages[2].Controls[0];
+            WaitForAddress(helper, Nadir("banaozel_kitaplarim_silinenler.php"));
+            Show(helper, Nadir("banaozel_kitaplarim_silinenler.php"), Deleted(deleted));
+            Ui.WaitFor(() => Notified("1 kitap silindi."), "the deleted book");
+            Assert.That(Stored(deleted), Is.Null);
             Ui.WaitFor(() => Tabs.TabCount == 2, "the deleted page to close", 15000);
         }
 

@@ -41,13 +41,13 @@ namespace BookstoreApp.Tests
             if (!store.HasExited) store.Kill();
         }
 
-        private static Book Store(string shelf, string feature, string kitantikCode = null)
+        private static Book Store(string shelf, string feature, string kitantikCode = null, string translator = "Çevirmen")
         {
             var photo = new Photo { Name = Guid.NewGuid().ToString("N") + ".png" };
             photo.SetContent(new System.Drawing.Bitmap(40, 60));
             var book = new Book
             {
-                Name = "Kitap " + Guid.NewGuid().ToString("N").Substring(0, 6), Author = "", Translator = "Çevirmen", Editor = "Editör", PublishPlace = "İstanbul", Barcode = "9789750000000", Description = "Temiz", Publisher = "Yayınevi", PublishYear = 1975, Language = "Türkçe", PageCount = "240",
+                Name = "Kitap " + Guid.NewGuid().ToString("N").Substring(0, 6), Author = "", Translator = translator, Editor = "Editör", PublishPlace = "İstanbul", Barcode = "9789750000000", Description = "Temiz", Publisher = "Yayınevi", PublishYear = 1975, Language = "Türkçe", PageCount = "240",
                 Binding = "Karton Kapak", Condition = "İyi", Feature = feature, Size = "13.5x21", Quantity = 1, Price = 35, Shelf = shelf, KitantikCode = kitantikCode, Photos = { photo },
             };
             System.Threading.Thread.Sleep(110);
@@ -100,9 +100,13 @@ namespace BookstoreApp.Tests
             Upload(null);
             Ui.WaitFor(() => Dialogs.Contains("Raf eklemeniz gerekiyor!"), "the no-shelf warning");
             var shelf = "K" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            // As a Nadir import leaves it: no translator and no features.
+            var imported = Store(shelf, null, translator: null);
             var book = Store(shelf, "[Tuhaf][İmzalı]");
             Upload(shelf);
-            Ui.WaitFor(() => Dialogs.Contains("1 kitap yüklendi."), "the upload", 180000);
+            Ui.WaitFor(() => Dialogs.Contains("2 kitap yüklendi."), "the upload", 180000);
+            Assert.That((string)Product(imported)["meta-translator"], Is.Empty);
+            Assert.That(Product(imported)["product.characteristics"], Is.Null);
             Assert.That(Dialogs, Does.Contain("Özellik bulunamadı: Tuhaf"));
             Assert.That(Product(book)["product.characteristics"].ToObject<string[]>(), Is.EqualTo(new[] { "İMZALI" }));
         }

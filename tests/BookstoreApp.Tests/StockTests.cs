@@ -81,8 +81,10 @@ namespace BookstoreApp.Tests
 
         private static void Choose(DgvBooks grid, int row, string menuItem)
         {
-            grid.ClearSelection();
-            grid.Rows[row].Selected = true;
+            // The menu opens on a right-click, which selects the clicked row.
+            var cell = grid.GetCellDisplayRectangle(grid.FirstDisplayedScrollingColumnIndex, row, true);
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, cell.X + 2, cell.Y + 2, 0) });
             grid.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == menuItem).PerformClick();
         }
 
@@ -109,7 +111,7 @@ namespace BookstoreApp.Tests
                 var images = Ui.Find<Panel>(page, "PanelImages");
                 Ui.WaitFor(() => images.Controls.Count == 2, "the stored photos");
                 Assert.That(Ui.Find<TextBox>(page, "TxtBoxName").Text, Is.EqualTo("Resimli"));
-                Type(page, "TxtBoxPrice", 25.5.ToString("0.00"));
+                Type(page, "TxtBoxPrice", "25,50");
                 Ui.Find<Button>(images.Controls[0], "X").PerformClick();
                 Click(page, "KAYDET");
                 Ui.WaitFor(() => Notified("Kitap güncellendi"), "the notice");
@@ -151,7 +153,8 @@ namespace BookstoreApp.Tests
             var picture = Ui.Find<PictureBox>(page, "PicBoxPhoto");
             Ui.WaitFor(() => picture.Tag != null, "the first photo");
             Assert.That(fields.Rows.Count, Is.EqualTo(19));
-            Assert.That(fields.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Yayınevi").Cells[1].Value, Is.EqualTo("Yayın, 1990, İstanbul"));
+            string Field(string name) => (string)fields.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Cells[1].Value;
+            Assert.That((Field("Yayınevi"), Field("Fiyatı")), Is.EqualTo(("Yayın, 1990, İstanbul", "20,00 ₺")));
             Assert.That(picture.Image.Width, Is.EqualTo(20));
             Click(page, ">");
             Ui.WaitFor(() => (int)picture.Tag == 2, "the second photo");
@@ -213,7 +216,9 @@ namespace BookstoreApp.Tests
             Choose(grid, 0, "Web Sayfasına Git");
             Choose(grid, 1, "Kitap Silinme Durumunu Kontrol Et");
             var browser = Application.OpenForms.OfType<BookstoreApp.Views.Browser.ChromePage>().Single();
-            var addresses = Ui.All(browser).OfType<ChromeTab>().Select(t => Ui.Find<TextBox>(t, "TxtBoxUrl").Text).ToList();
+            var tabs = Ui.All(browser).OfType<ChromeTab>().ToList();
+            Ui.WaitFor(() => tabs.All(t => t.Chrome.Address != null), "the pages to load");
+            var addresses = tabs.Select(t => t.Chrome.Address).ToList();
             Assert.That(addresses, Has.Count.EqualTo(2).And.Contains(BookAt(0).DetailUrl));
             Assert.That(addresses, Has.One.StartsWith("https://www.nadirkitap.com/banaozel_kitaplarim_silinenler.php?").And.Contains("urunkodu=" + BookAt(1).NadirCode + "&"));
 
@@ -308,7 +313,7 @@ namespace BookstoreApp.Tests
             Type(page, "TxtBoxShelf", shelf);
             Type(page, "TxtBoxPrice", "12x");
             Assert.That(Ui.Field<ErrorProvider>(page, "errorProvider").GetError(Ui.Find<TextBox>(page, "TxtBoxPrice")), Is.Not.Empty);
-            Type(page, "TxtBoxPrice", 12.5.ToString());
+            Type(page, "TxtBoxPrice", "12,5");
             Assert.That(Ui.Field<ErrorProvider>(page, "errorProvider").GetError(Ui.Find<TextBox>(page, "TxtBoxPrice")), Is.Empty);
             string first = ImageFile(20), second = ImageFile(30);
             Answer = form => FileDialog(form, first, second);

@@ -116,7 +116,11 @@ namespace BookstoreApp.Views.Browser
             this.InvokeOnUiThreadIfRequired(() =>
             {
                 TabControlBrowser.Controls.Add(newTabPage);
-                if (switchToNewTab) TabControlBrowser.SelectedTab = newTabPage;
+                // A page's controls are created when it is first shown, so a background tab is shown
+                // once to start its load, and the tab that was selected is selected again.
+                var selectedTab = TabControlBrowser.SelectedTab;
+                TabControlBrowser.SelectedTab = newTabPage;
+                if (!switchToNewTab) TabControlBrowser.SelectedTab = selectedTab;
                 BtnCloseTab.Visible = true;
             });
 
