@@ -95,7 +95,7 @@ namespace BookstoreApp.Tests
         }
 
         [Test]
-        public void UnknownFeatureIsReportedAndSkipped()
+        public void NadirImportedBooksAreListedAndUnknownFeaturesSkipped()
         {
             Upload(null);
             Ui.WaitFor(() => Dialogs.Contains("Raf eklemeniz gerekiyor!"), "the no-shelf warning");
