@@ -97,7 +97,7 @@ namespace BookstoreApp.Controls
         /// <summary>
         /// Sets the tab icon, then sends the page to the site-specific handler. An icon link found
         /// in the page is preferred; otherwise /favicon.ico on the same host is used. Only
-        /// root-relative links are made absolute.
+        /// protocol-relative and root-relative links are made absolute.
         /// </summary>
         public async Task HandlePageSource(Uri uri, string source)
         {
@@ -118,7 +118,9 @@ namespace BookstoreApp.Controls
             else
             {
                 faviconUrl = faviconNode.GetAttributeValue("href", "");
-                if (faviconUrl.StartsWith("/"))
+                if (faviconUrl.StartsWith("//"))
+                    faviconUrl = uri.Scheme + ":" + faviconUrl;
+                else if (faviconUrl.StartsWith("/"))
                     faviconUrl = uri.Scheme + "://" + uri.Host + faviconUrl;
             }
 
@@ -974,9 +976,9 @@ namespace BookstoreApp.Controls
                 var book = books.SingleOrDefault(b => b.NadirCode == tuple.code);
                 // A sold book that is unknown locally, or whose stored update time is older than
                 // the sale, has its page opened instead of saving sales. Opening that page
-                // refreshes the book through the detail-page path. The sales page is then
-                // reloaded, so sales are only written on a pass where every book is already
-                // current.
+                // refreshes the book through the detail-page path. The sales page is reloaded once
+                // those tabs have closed, so sales are only written on a pass where every book is
+                // already current.
                 if (book == null || book.UpdatedTime < tuple.date)
                 {
                     updatingBookUrls.AddIfNotExist(tuple.url);
@@ -985,11 +987,14 @@ namespace BookstoreApp.Controls
             if (updatingBookUrls.Count > 0)
             {
                 var page = (ChromePage)ParentForm;
+                var updatingTabs = new List<ChromeTab>();
                 foreach (var url in updatingBookUrls)
                 {
-                    page.CreateNewTab(url, false, true);
+                    updatingTabs.Add(page.CreateNewTab(url, false, true));
                     Thread.Sleep(1000);
                 }
+                while (updatingTabs.Any(t => !t.IsDisposed))
+                    await Task.Delay(1000);
 
                 try
                 {

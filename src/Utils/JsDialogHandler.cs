@@ -26,12 +26,13 @@ namespace BookstoreApp.Utils
         }
 
         /// <summary>
-        /// Returning true without calling callback leaves the unload dialog to be handled here, so
-        /// the page gets no answer from this handler.
+        /// Accepts the unload dialog without showing it, like the dialogs above, so the page may be
+        /// left or closed.
         /// </summary>
         public bool OnBeforeUnloadDialog(IWebBrowser chromiumWebBrowser, IBrowser browser, string messageText, bool isReload, IJsDialogCallback callback)
         {
             // return false for showing default alert, return true for custom alert
+            callback.Continue(true);
             return true;
         }
     }

@@ -95,11 +95,19 @@ namespace BookstoreApp.Tests
             Ui.WaitFor(() => Tabs.TabCount == 2, "the link's tab");
             WaitForAddress((ChromeTab)Tabs.TabPages[1].Controls[0], "http://127.0.0.1/link");
             Assert.That(Tabs.SelectedIndex, Is.EqualTo(0));
+            var unload = new DialogAnswer();
+            Assert.That(tab.Chrome.JsDialogHandler.OnBeforeUnloadDialog(tab.Chrome, null, "Ayrıl?", false, unload) && unload.Answered, Is.True);
         }
 
         private class LinkParams : CefSharp.IContextMenuParams
         {
             public string LinkUrl => "http://127.0.0.1/link";
+        }
+
+        private class DialogAnswer : CefSharp.IJsDialogCallback
+        {
+            public bool Answered;
+            public void Continue(bool success, string userInput = null) => Answered = success;
         }
 
         [Test]
@@ -132,10 +140,16 @@ namespace BookstoreApp.Tests
             Answer = form => Prompt(form, "Yer İşareti Düzenle", "Yeni Ad");
             views[0].ContextMenuStrip.Items[1].PerformClick();
 
-            Raise(views[1], "OnMouseDown", Left);
-            var top = bar.PointToScreen(new Point(5, 1));
-            typeof(ChromePage).GetMethod("PanelBookmarkBar_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(page, new object[] { bar, new DragEventArgs(new DataObject(views[1].Content.TargetUrl), 0, top.X, top.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            void Drop(BookmarkView view, int y)
+            {
+                Raise(view, "OnMouseDown", Left);
+                var point = bar.PointToScreen(new Point(5, y));
+                typeof(ChromePage).GetMethod("PanelBookmarkBar_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(page, new object[] { bar, new DragEventArgs(new DataObject(view.Content.TargetUrl), 0, point.X, point.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            }
+            Drop(views[1], 1);
+            // Dropped downward just above the next bookmark, it stays where it is.
+            Drop(views[1], views[0].Top - 1);
             using (var repo = new BookmarkRepository())
                 Assert.That(repo.GetAllByOrder().Select(b => b.Title), Is.EqualTo(new[] { "İkinci", "Yeni Ad" }));
 
@@ -364,6 +378,15 @@ namespace BookstoreApp.Tests
             Show(tab, Search(missing), "Sonuç yok");
             Ui.WaitFor(() => Dialogs.Contains("Nadir Ürün Kodu: " + missing), "the report");
             Assert.That((tab.CloseOnCompletion, Tabs.TabCount), Is.EqualTo((false, 3)));
+
+            // Two searches in the current tab: each result page is read for its own search only.
+            page.GoToBookByNadirCode(code, false);
+            Show(Current, Search(code), "Sonuç yok");
+            page.GoToBookByNadirCode(missing, false);
+            Show(Current, Search(missing), "Sonuç yok");
+            Ui.WaitFor(() => Dialogs.Count(d => d == "Nadir Ürün Kodu: " + missing) == 2, "the second report");
+            Ui.Pump(300);
+            Assert.That(Dialogs.Count(d => d == "Nadir Ürün Kodu: " + code), Is.EqualTo(1));
         }
 
         [Test]

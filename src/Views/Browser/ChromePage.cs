@@ -162,7 +162,7 @@ namespace BookstoreApp.Views.Browser
                     {
                         if (TabControlBrowser.GetTabRect(i).Contains(e.Location))
                         {
-                            RightClickedTabPage = (TabPage)TabControlBrowser.Controls[i];
+                            RightClickedTabPage = TabControlBrowser.TabPages[i];
                             RightMenuTabControl.Show(RightClickedTabPage, e.Location);
                             break;
                         }
@@ -200,14 +200,18 @@ namespace BookstoreApp.Views.Browser
 
             // The handler is attached after the load has been started; only a main-frame load that
             // returned 200 on the search path is parsed, so the product page opened from the
-            // result does not trigger a second search.
-            chromeTab.Chrome.FrameLoadEnd += async (s, e) =>
+            // result does not trigger a second search. It detaches itself there, so a later search
+            // on the same tab runs only its own handler.
+            EventHandler<FrameLoadEndEventArgs> handler = null;
+            handler = async (s, e) =>
             {
                 if (!e.Frame.IsMain || e.HttpStatusCode != 200) return;
 
                 Uri uri = new Uri(e.Frame.Url);
 
                 if (uri.AbsolutePath != "/kitapara.php") return;
+
+                chromeTab.Chrome.FrameLoadEnd -= handler;
 
                 string source = await e.Frame.GetSourceAsync();
 
@@ -231,6 +235,7 @@ namespace BookstoreApp.Views.Browser
 
                 chromeTab.Chrome.LoadUrl(href);
             };
+            chromeTab.Chrome.FrameLoadEnd += handler;
 
         }
         #endregion
@@ -352,7 +357,6 @@ namespace BookstoreApp.Views.Browser
                 Point tabControl_location = TabControlBrowser.PointToScreen(TabControlBrowser.Location);
                 if (src_index < hover_index)
                 {
-                    this.Text = $"{e.X - tabControl_location.X} > {dst_r.X + dst_r.Width - src_r.Width}";
                     if ((e.X - tabControl_location.X) > dst_r.X)
                     {
                         SwapTabPages(srcTabPage, dstTabPage);
@@ -360,7 +364,6 @@ namespace BookstoreApp.Views.Browser
                 }
                 else if (src_index > hover_index)
                 {
-                    this.Text = $"{e.X - tabControl_location.X} < {dst_r.X + src_r.Width}";
                     if ((e.X - tabControl_location.X) < (dst_r.X + src_r.Width))
                     {
                         SwapTabPages(srcTabPage, dstTabPage);
@@ -587,7 +590,9 @@ namespace BookstoreApp.Views.Browser
                 Point p = PanelBookmarkBar.PointToClient(new Point(e.X, e.Y));
                 int index = GetHoverBookmarkIndex(p);
                 // The dragged view is moved to the slot found from the drop point; -1 from
-                // GetHoverBookmarkIndex moves it to the end of the panel.
+                // GetHoverBookmarkIndex moves it to the end of the panel. The slot was counted with
+                // the dragged view still in place, so a view dragged downward goes one slot back.
+                if (index > PanelBookmarkBar.Controls.GetChildIndex(ClickedBookmarkView)) index--;
                 PanelBookmarkBar.Controls.SetChildIndex(ClickedBookmarkView, index);
 
                 // Every bookmark's Order is rewritten from its position in the panel, so stored
