@@ -56,10 +56,10 @@ namespace BookstoreApp.Controls
 
         private async void AddImageView(String filePath, bool fromWeb)   //aynı ekranda açmak için.
         {
+            ImageView imageView = new ImageView();
             try
             {
                 int spacing = 20;
-                ImageView imageView = new ImageView();
                 PanelImages.AutoScrollPosition = new Point(0);
                 imageView.Size = new Size(PanelImages.Height - spacing, PanelImages.Height - spacing);
                 int x = PanelImages.Controls.Count;
@@ -95,7 +95,11 @@ namespace BookstoreApp.Controls
                 };
  
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                ControlUtil.SendNotification(ControlUtil.GetParentForm(this), "Resim Gösterilemedi!", false);
+                PanelImages.Controls.Remove(imageView);
+            }
         }
 
 

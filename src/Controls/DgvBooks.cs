@@ -199,7 +199,7 @@ namespace BookstoreApp.Controls
                     }
                     else
                     {
-                        Column.Width = columnWidth2;
+                        Column.Width = Math.Max(columnWidth2, Column.MinimumWidth);
                     }
 
                 }
@@ -232,7 +232,7 @@ namespace BookstoreApp.Controls
                             Column.Width = 120;
                             break;
                         default:
-                            Column.Width = columnWidth1;
+                            Column.Width = Math.Max(columnWidth1, Column.MinimumWidth);
                             break;
                     }
 
@@ -291,7 +291,8 @@ namespace BookstoreApp.Controls
         {
             // The row number is shown in the header as a 1-based index. After sorting, the numbers
             // move with their rows.
-            Rows[e.RowIndex].HeaderCell.Value = (e.RowIndex + 1).ToString();
+            for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
+                Rows[i].HeaderCell.Value = (i + 1).ToString();
         }
         private void DgvSearchResults_ColumnWidthChanged(object? sender, DataGridViewColumnEventArgs e)
         {
@@ -379,7 +380,7 @@ namespace BookstoreApp.Controls
         private void RightMenuItemCreateBook_Click(object? sender, EventArgs e)
         {
             Book book = this.GetBookFromDgvSelectedRow();
-            BookCreatePage form = new BookCreatePage(TransactionMethod.Insert, book);
+            using BookCreatePage form = new BookCreatePage(TransactionMethod.Insert, book);
             form.ShowDialog();
         }
         private async void RightMenuItemGetDetail_Click(object? sender, EventArgs e)
@@ -408,7 +409,7 @@ namespace BookstoreApp.Controls
         private void RightMenuItemEditBook_Click(object? sender, EventArgs e)
         {
             Book book = this.GetBookFromDgvSelectedRow();
-            BookCreatePage form = new BookCreatePage(TransactionMethod.Update, book);
+            using BookCreatePage form = new BookCreatePage(TransactionMethod.Update, book);
             form.ShowDialog();
         }
         private void RightMenuItemGoToWebPage_Click(object? sender, EventArgs e)
@@ -487,12 +488,16 @@ namespace BookstoreApp.Controls
             {
                 return;
             }
-            // Only success is reported; a failed update gives no message. The in-memory Book keeps
-            // its old NadirCode.
+            // On success the in-memory Book takes the new NadirCode too.
             Response res = await BookService.UpdateNadirCode(book.Id, text);
             if (res.State == ResponseState.Success)
             {
+                book.NadirCode = text;
                 ControlUtil.SendNotification(ControlUtil.GetParentForm(this), "Kaydedildi");
+            }
+            else
+            {
+                ControlUtil.DisplayErrorMessage("Hata", "Nadir kodu güncellenemedi!");
             }
         }
         private void RightMenuItemDisplay_Click(object? sender, EventArgs e)

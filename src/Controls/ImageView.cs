@@ -70,7 +70,8 @@ namespace BookstoreApp.Controls
                 {
                     g.DrawImage(bmp, new Rectangle(Point.Empty, newImg.Size));
                 }
-                // The image that was there before is replaced but not disposed here.
+                // The image that was there before is replaced and disposed.
+                this.Image?.Dispose();
                 this.Image = newImg;
             }
         }
@@ -85,6 +86,7 @@ namespace BookstoreApp.Controls
             {
                 g.DrawImage(image, new Rectangle(Point.Empty, newImg.Size));
             }
+            this.Image?.Dispose();
             this.Image = newImg;
         }
     }

@@ -117,9 +117,9 @@ namespace BookstoreApp.Repositories
         }
         public void Dispose()
         {
-            // Only the synchronous connection is disposed, and the getter opens one first if none
-            // exists yet.
-            Connection.Dispose();
+            // Only the connections that were opened are closed.
+            connection?.Dispose();
+            connectionAsync?.CloseAsync().Wait();
         }
     }
 }

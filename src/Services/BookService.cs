@@ -114,7 +114,7 @@ namespace BookstoreApp.Services
                     // request is sent.
                     Image image = await photo.GetContent();
                     MemoryStream ms = new MemoryStream((byte[])_imageConverter.ConvertTo(image, typeof(byte[])));
-                    form.Add(new StreamContent(ms), "photo" + i + 1, photo.Name);
+                    form.Add(new StreamContent(ms), "photo" + (i + 1), photo.Name);
                 }
                 return await WebUtil.PostRequest(form);
             }
@@ -156,7 +156,7 @@ namespace BookstoreApp.Services
                     Photo photo = book.Photos[i];
                     Image image = await photo.GetContent();
                     MemoryStream ms = new MemoryStream((byte[])_imageConverter.ConvertTo(image, typeof(byte[])));
-                    form.Add(new StreamContent(ms), "photo" + i + 1, photo.Name);
+                    form.Add(new StreamContent(ms), "photo" + (i + 1), photo.Name);
                 }
                 return await WebUtil.PostRequest(form);
             }

@@ -119,7 +119,9 @@ class Handler(BaseHTTPRequestHandler):
                 filename = part.get_filename()
                 data = part.get_payload(decode=True) or b""
                 if filename:
-                    files[os.path.basename(filename)] = data
+                    # The service reads the photo parts as photo1, photo2, ... in the order sent.
+                    if name == "photo%d" % (len(files) + 1):
+                        files[os.path.basename(filename)] = data
                 else:
                     fields[name] = data.decode("utf-8")
         else:

@@ -81,7 +81,8 @@ namespace BookstoreApp.Tests
             var listed = Store(shelf, "[İmzalı]", "999");
             var book = Store(shelf, "[İmzalı][Birinci Baskı]");
             Upload(shelf);
-            Ui.WaitFor(() => Dialogs.Contains("2 kitap yüklendi."), "the upload", 180000);
+            // The already listed book is skipped and not counted.
+            Ui.WaitFor(() => Dialogs.Contains("1 kitap yüklendi."), "the upload", 180000);
             var product = Product(book);
             Assert.That(((string)product["cbAuthorUnknown"], (string)product["meta-publisher"], (string)product["meta-year"], (string)product["languageCode"], (string)product["product.binding"], (string)product["payload.condition"]),
                 Is.EqualTo(("1", "Yayınevi", "1975", "Türkçe", "Karton Kapak", "İyi")));
@@ -109,6 +110,29 @@ namespace BookstoreApp.Tests
             Assert.That(Product(imported)["product.characteristics"], Is.Null);
             Assert.That(Dialogs, Does.Contain("Özellik bulunamadı: Tuhaf"));
             Assert.That(Product(book)["product.characteristics"].ToObject<string[]>(), Is.EqualTo(new[] { "İMZALI" }));
+        }
+
+        private static void Shell(string script, string path) =>
+            Process.Start(new ProcessStartInfo("sh", $"-c '{script}' \"{path}\"") { UseShellExecute = false }).WaitForExit();
+
+        [Test]
+        public void DriverThatCannotStartIsReported()
+        {
+            var shelf = "K" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Store(shelf, "[İmzalı]");
+            // A file where the browser profile goes keeps Chromium, and so the driver, from starting.
+            var profile = BookstoreApp.Utils.FileUtil.GetAppDataFolder() + @"\ChromeProfile";
+            Shell("mv -T \"$0\" \"$0.kept\" 2>/dev/null; touch \"$0\"", profile);
+            try
+            {
+                var page = Upload(shelf);
+                Ui.WaitFor(() => File.Exists("Logs.txt") && File.ReadAllText("Logs.txt").Contains("Kitantik Yükleme Hatası"), "the report", 60000);
+                Assert.That(page.Cursor, Is.EqualTo(Cursors.Default));
+            }
+            finally
+            {
+                Shell("rm -f \"$0\"; mv -T \"$0.kept\" \"$0\" 2>/dev/null; true", profile);
+            }
         }
     }
 }

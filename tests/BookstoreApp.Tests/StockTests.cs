@@ -152,7 +152,7 @@ namespace BookstoreApp.Tests
             var fields = Ui.Find<DataGridView>(page, "DgvFields");
             var picture = Ui.Find<PictureBox>(page, "PicBoxPhoto");
             Ui.WaitFor(() => picture.Tag != null, "the first photo");
-            Assert.That(fields.Rows.Count, Is.EqualTo(19));
+            Assert.That(fields.Rows.Count, Is.EqualTo(18));
             string Field(string name) => (string)fields.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Cells[1].Value;
             Assert.That((Field("Yayınevi"), Field("Fiyatı")), Is.EqualTo(("Yayın, 1990, İstanbul", "20,00 ₺")));
             Assert.That(picture.Image.Width, Is.EqualTo(20));
@@ -165,7 +165,7 @@ namespace BookstoreApp.Tests
 
             Choose(grid, 1, "Kitabı Göster");
             page = Application.OpenForms.OfType<BookDetailPage>().Single();
-            Ui.WaitFor(() => Ui.Find<DataGridView>(page, "DgvFields").Rows.Count == 19, "the fields");
+            Ui.WaitFor(() => Ui.Find<DataGridView>(page, "DgvFields").Rows.Count == 18, "the fields");
             Assert.That(Ui.Find<SplitContainer>(page).Panel2Collapsed, Is.True);
         }
 
@@ -276,6 +276,10 @@ namespace BookstoreApp.Tests
 
             box.Text = shelf;
             Click(page, "Raf Ekle");
+            // Saved under the offered name in the working folder, the file is not read by the next export.
+            Answer = form => FileDialog(form, System.IO.Path.Combine(Setup.WorkFolder, "Kitaplar.xlsx"));
+            Click(page, "Dışarı Aktar");
+            Ui.WaitFor(() => System.IO.File.Exists("Kitaplar.xlsx"), "the first Excel file");
             var path = System.IO.Path.Combine(Setup.WorkFolder, shelf + ".xlsx");
             Answer = form => FileDialog(form, path);
             Click(page, "Dışarı Aktar");
@@ -315,11 +319,12 @@ namespace BookstoreApp.Tests
             Assert.That(Ui.Field<ErrorProvider>(page, "errorProvider").GetError(Ui.Find<TextBox>(page, "TxtBoxPrice")), Is.Not.Empty);
             Type(page, "TxtBoxPrice", "12,5");
             Assert.That(Ui.Field<ErrorProvider>(page, "errorProvider").GetError(Ui.Find<TextBox>(page, "TxtBoxPrice")), Is.Empty);
-            string first = ImageFile(20), second = ImageFile(30);
-            Answer = form => FileDialog(form, first, second);
+            string first = ImageFile(20), second = ImageFile(30), broken = System.IO.Path.Combine(Setup.WorkFolder, "bozuk.png");
+            System.IO.File.WriteAllText(broken, "resim değil");
+            Answer = form => FileDialog(form, broken, first, second);
             Click(page, "Resim Ekle");
             var images = Ui.Find<Panel>(page, "PanelImages");
-            Ui.WaitFor(() => images.Controls.OfType<ImageView>().Count(v => v.Image?.Tag != null) == 2, "the two photos");
+            Ui.WaitFor(() => images.Controls.OfType<ImageView>().Count(v => v.Image?.Tag != null) == 2 && Notified("Resim Gösterilemedi!"), "the two photos");
             Click(page, "KAYDET");
             Ui.WaitFor(() => Notified("Kitap eklendi"), "the notice");
 
@@ -341,6 +346,8 @@ namespace BookstoreApp.Tests
             Store(shelf, 12);
             var grid = OpenShelf(shelf, 10);
             var main = grid.FindForm();
+            // Narrower than its fixed columns, the grid still sizes them.
+            grid.Width = 100;
             var pager = Ui.Find<PaginationView>(main);
             Assert.That(Ui.Find<Label>(pager).Text, Is.EqualTo("1/2"));
             Ui.Find<Button>(pager, ">").PerformClick();

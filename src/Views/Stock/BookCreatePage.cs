@@ -8,6 +8,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -164,8 +165,9 @@ namespace BookstoreApp.Views.Stock
             NumBoxPublishYear.Value = 0;
             NumBoxQuantity.Value = 1;
             // Each thumbnail is disposed before the collection is cleared, because Clear only
-            // detaches controls and does not free their images.
-            foreach (var item in PanelImages.Controls)
+            // detaches controls and does not free their images. Disposing removes a control from
+            // the panel, so a copy of the list is walked.
+            foreach (var item in PanelImages.Controls.Cast<Control>().ToList())
             {
                 ((Control)item).Dispose();
             }
@@ -253,7 +255,7 @@ namespace BookstoreApp.Views.Stock
         }
         private async void AddImageView(string filePath, bool fromWeb)
         {
-            ImageView imageView;
+            ImageView imageView = null;
             var spacing = 20;
             try
             {
@@ -317,6 +319,7 @@ namespace BookstoreApp.Views.Stock
             catch (Exception)
             {
                 ControlUtil.SendNotification(this, "Resim Gösterilemedi!", false);
+                PanelImages.Controls.Remove(imageView);
             }
         }
         private void AddImageView(System.Drawing.Image image)
@@ -372,6 +375,9 @@ namespace BookstoreApp.Views.Stock
 
         private async void BtnSave_Click(object sender, EventArgs e)
         {
+            // A price the box marks as wrong is not saved as zero.
+            if (!string.IsNullOrEmpty(errorProvider.GetError(TxtBoxPrice)))
+                return;
             var book = new Book
             {
                 Barcode = TxtBoxBarcode.Text.Trim(),

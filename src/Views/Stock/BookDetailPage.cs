@@ -56,7 +56,6 @@ namespace BookstoreApp.Views.Stock
             AddField("Miktar", DisplayedBook.Quantity.ToString());
             AddField("Fiyatı", DisplayedBook.Price.ToString("c"));
 
-            AddField("Kategori", DisplayedBook.Category);
             AddField("Cilt", DisplayedBook.Binding);
             AddField("Özellikleri", DisplayedBook.Feature);
             AddField("Nadir Kodu", DisplayedBook.NadirCode);
@@ -65,7 +64,12 @@ namespace BookstoreApp.Views.Stock
 
             if (DisplayedBook.Photos.Any())
             {
-                PicBoxPhoto.Image = await DisplayedBook.Photos[0].GetContent();
+                Image image = await DisplayedBook.Photos[0].GetContent();
+                // As in TxtBoxPhotoNumber_TextChanged, a photo without content loads from its Url.
+                if (image is null)
+                    PicBoxPhoto.ImageLocation = DisplayedBook.Photos[0].Url;
+                else
+                    PicBoxPhoto.Image = image;
                 // The Tag holds the 1-based number of the shown photo, which the previous and next
                 // buttons read.
                 PicBoxPhoto.Tag = 1;

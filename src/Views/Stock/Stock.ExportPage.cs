@@ -139,11 +139,11 @@ namespace BookstoreApp.Views.Stock
 					return;
 				}
 
-				// The package is only built in memory under this name. The file is written only
-				// when the user confirms the save dialog, and the name is then offered as the
-				// default.
+				// The package is only built in memory, so a file of this name left in the working
+				// folder is not read. The file is written only when the user confirms the save
+				// dialog, and the name is then offered as the default.
 				string path = "Kitaplar.xlsx";
-				using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
+				using (ExcelPackage package = new ExcelPackage())
 				{
 					package.Workbook.Properties.Author = "Örnek Sahaf";
 					var worksheet = package.Workbook.Worksheets.Add("Kitaplar");
@@ -342,13 +342,15 @@ namespace BookstoreApp.Views.Stock
 			// only needed when the session has expired.
 			options.AddArgument("--user-data-dir=" + FileUtil.GetAppDataFolder() + @"\ChromeProfile");
 			// The using block disposes the driver when the run ends, but the field keeps pointing
-			// at the disposed instance. OnFormClosed calls Quit on whatever the field holds.
-			using (Driver = new ChromeDriver(options))
+			// at the disposed instance. OnFormClosed calls Quit on whatever the field holds. A
+			// driver that fails to start is reported by the catch below.
+			try
 			{
-				try
+				using (Driver = new ChromeDriver(options))
 				{
 					this.BringToFront();
 					int count = 0;
+					int uploadedCount = 0;
 					int booksCount = books.Count;
 					foreach (Book book in books)
 					{
@@ -373,6 +375,7 @@ namespace BookstoreApp.Views.Stock
 							}
 							else
 							{
+								Cursor = Cursors.Default;
 								MessageBox.Show("Kitantik sayfasına gidilemiyor!", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								return;
 							}
@@ -514,6 +517,7 @@ namespace BookstoreApp.Views.Stock
 						var bookModel = await BookService.UpdateKitantikCode(book.Id, productCode);
 						if (bookModel.State == ResponseState.Success)
 						{
+							uploadedCount++;
 							Console.WriteLine($"Kitantik kodu güncellendi. Book Id: {book.Id} KitantikCode: {productCode}");
 							ControlUtil.SendNotification(this, "Kitantik kodu güncellendi", false);
 						}
@@ -525,17 +529,17 @@ namespace BookstoreApp.Views.Stock
 						}
 					}
 
-					// The count shown here is every book on the chosen shelves, including books
-					// that were skipped or not reached after an early stop.
+					// The count shown here is the books whose code was stored in this run; books
+					// already listed, and those not reached after an early stop, are left out.
 					Cursor = Cursors.Default;
-					MessageBox.Show($"{books.Count.ToString()} kitap yüklendi.", "Kitap Yükleme Başarılı");
+					MessageBox.Show($"{uploadedCount} kitap yüklendi.", "Kitap Yükleme Başarılı");
 				}
-				catch (Exception ex)
-				{
-					Cursor = Cursors.Default;
-					FileUtil.AddLog("Kitantik Yükleme Hatası: " + ex.ToString(), addToOutput: true);
-					ControlUtil.DisplayErrorMessage(ex.Message, ex.StackTrace);
-				}
+			}
+			catch (Exception ex)
+			{
+				Cursor = Cursors.Default;
+				FileUtil.AddLog("Kitantik Yükleme Hatası: " + ex.ToString(), addToOutput: true);
+				ControlUtil.DisplayErrorMessage(ex.Message, ex.StackTrace);
 			}
 		}
 
