@@ -67,7 +67,9 @@ namespace BookstoreApp
             {
                 CachePath = System.IO.Path.Combine(FileUtil.GetAppDataFolder(), "CefSharp", "Cache"),
             };
-            Cef.Initialize(settings);
+            // A failed start stops Load before the exit handler is registered.
+            if (!Cef.Initialize(settings))
+                throw new InvalidOperationException("Cef.Initialize başarısız oldu.");
         }
 
         private static async Task<int> GetDeviceId()

@@ -78,7 +78,8 @@ namespace BookstoreApp.Utils
         /// </summary>
         public static string ShowPromptDialog(string text, string caption, string defaultValue = "")
         {
-            var prompt = new Form
+            // Disposed on return, with the controls on it.
+            using var prompt = new Form
             {
                 Width = 300,
                 Height = 170,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Management;
 using System.Net.NetworkInformation;
 
@@ -8,8 +9,8 @@ namespace BookstoreApp.Utils
     public static class DeviceUtil
     {
         /// <summary>
-        /// Collects adapter addresses but always returns null on success and an empty string on
-        /// error.
+        /// Returns the address of the first IP-enabled adapter, else the first address listed,
+        /// null when there is none, and an empty string on error, which is logged.
         /// </summary>
         public static string GetMacAddress()
         {
@@ -17,23 +18,24 @@ namespace BookstoreApp.Utils
             {
                 var macAddresses = new List<string>();
                 var addresses = new List<string>();
-                var mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-                var instances = mc.GetInstances();
+                using var mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
+                using var instances = mc.GetInstances();
                 foreach (ManagementObject mo in instances)
                 {
-                    if ((bool)mo["IPEnabled"]) {
+                    if ((bool)mo["IPEnabled"] && mo["MacAddress"] != null) {
                         addresses.Add(mo["MacAddress"].ToString());
                     }
                     var str = mo["MacAddress"]?.ToString();
 
                     if (str != null)
                         macAddresses.Add(str);
+                    mo.Dispose();
                 }
-                return null;
+                return addresses.FirstOrDefault() ?? macAddresses.FirstOrDefault();
             }
             catch (Exception exception)
             {
-                exception.ToString();
+                FileUtil.AddLog(exception.ToString());
                 return string.Empty;
             }
         }

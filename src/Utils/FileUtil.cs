@@ -145,8 +145,9 @@ namespace BookstoreApp.Utils
 
             string resourceName = $"BookstoreApp.Scripts.{fileName}";
 
+            // A missing resource reads as empty, which is reported below.
             using (Stream stream = assembly.GetManifestResourceStream(resourceName))
-            using (StreamReader reader = new StreamReader(stream))
+            using (StreamReader reader = new StreamReader(stream ?? Stream.Null))
             {
                 var scriptContent = reader.ReadToEnd();
 
@@ -213,35 +214,48 @@ namespace BookstoreApp.Utils
         }
 
         /// <summary>
-        /// async void, so exceptions are not observable by the caller. Codes are sent in batches of
-        /// 100. The title count uses integer division, so 250 codes show "/2" while 3 batches run.
+        /// async void, so errors are shown here, as in RemoveNadirCodesFromCsv, and the cursor and
+        /// title are restored either way. Codes are sent in batches of 100. The title count uses
+        /// integer division, so 250 codes show "/2" while 3 batches run.
         /// </summary>
         public static async void DeleteBooksByNadirCodes(MainPage sender)
         {
             sender.Cursor = Cursors.WaitCursor;
+            var title = sender.Text;
             string fileName = "Book_NadirCodes.csv";
-            using (var reader = new StreamReader(fileName))
+            try
             {
-                var data = reader.ReadToEnd().Replace("\"", "");
-
-                var list = data.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
-
-                int progress = 1;
-
-                var remains = new List<string>();
-                for (int i = 0; i < list.Count; i += 100)
+                using (var reader = new StreamReader(fileName))
                 {
-                    sender.Text = $"Siliniyor: {progress}/{list.Count / 100}";
-                    var result = await BookService.DeleteAllByNadirCodes(list.Skip(i).Take(100).ToList());
+                    var data = reader.ReadToEnd().Replace("\"", "");
 
-                    remains.AddRange(result.Content);
-                    progress++;
+                    var list = data.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+
+                    int progress = 1;
+
+                    var remains = new List<string>();
+                    for (int i = 0; i < list.Count; i += 100)
+                    {
+                        sender.Text = $"Siliniyor: {progress}/{list.Count / 100}";
+                        var result = await BookService.DeleteAllByNadirCodes(list.Skip(i).Take(100).ToList());
+
+                        remains.AddRange(result.Content);
+                        progress++;
+
+                    }
+
+                    MessageBox.Show(remains.Count.ToString(), "Bitti");
 
                 }
-
-                MessageBox.Show(remains.Count.ToString(), "Bitti");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            finally
+            {
                 sender.Cursor = Cursors.Default;
-
+                sender.Text = title;
             }
         }
     }

@@ -22,8 +22,8 @@ namespace BookstoreApp.Views
             {
                 for (int i = 0; i < 10; i++)
                 {
-                    // If all ten slots are taken, index keeps its default 0 and the notice
-                    // overlaps the top slot.
+                    // If all ten slots are taken, index keeps its default -1, the notice
+                    // overlaps the top slot and frees none.
                     if (!fillings[i])
                     {
                         fillings[i] = true;
@@ -37,7 +37,7 @@ namespace BookstoreApp.Views
                 var fx = sender.Left + (sender.Width - Width) / 2;
                 // Example: a form height of 80 in slot 2 puts the notice 190 px below the sender's
                 // top edge.
-                var fy = index * Height + sender.Top + 30;
+                var fy = Math.Max(index, 0) * Height + sender.Top + 30;
                 var location = new Point(fx, fy);
                 Location = location;
             }
@@ -52,7 +52,7 @@ namespace BookstoreApp.Views
         private static bool[] fillings = new bool[10];
         private string Message;
         private bool Openning;
-        private int index;
+        private int index = -1;
 
         private void Notification_Load(object sender, EventArgs e)
         {
@@ -91,7 +91,8 @@ namespace BookstoreApp.Views
                     timer1.Enabled = false;
                     // The slot is freed only when the fade ends, so a later notice cannot take it
                     // while this one is still showing.
-                    fillings[index] = false;
+                    if (index >= 0)
+                        fillings[index] = false;
                     Close();
                 }
             }

@@ -301,9 +301,15 @@ namespace BookstoreApp.Tests
             foreach (var (book, index) in books.Zip(new[] { 5, 150, 249 }, (b, i) => (b, i)))
                 Ui.Await(BookService.UpdateNadirCode(book.Id, codes[index]));
             System.IO.File.WriteAllText("Book_NadirCodes.csv", string.Join("\r\n", codes.Select(c => "\"" + c + "\"")));
-            Command("Nadir Kodlarıyla Sil");
+            var main = Command("Nadir Kodlarıyla Sil");
             Ui.WaitFor(() => Dialogs.Contains("3"), "the count");
             Assert.That(Ui.Await(BookService.GetListByShelf(shelf)), Is.Empty);
+            Assert.That((main.Text, main.Cursor), Is.EqualTo(("Kitabevi", Cursors.Default)));
+
+            System.IO.File.Delete("Book_NadirCodes.csv");
+            main = Command("Nadir Kodlarıyla Sil");
+            Ui.WaitFor(() => Dialogs.Any(d => d.Contains("Book_NadirCodes.csv")), "the missing file");
+            Assert.That(main.Cursor, Is.EqualTo(Cursors.Default));
         }
 
         [Test]
