@@ -62,11 +62,11 @@ namespace BookstoreApp.Controls
                 int spacing = 20;
                 PanelImages.AutoScrollPosition = new Point(0);
                 imageView.Size = new Size(PanelImages.Height - spacing, PanelImages.Height - spacing);
-                int x = PanelImages.Controls.Count;
-                if (x == 0)
+                int controlCount = PanelImages.Controls.Count;
+                if (controlCount == 0)
                     imageView.Location = new Point(0, 0);
                 else
-                    imageView.Location = new Point(PanelImages.Controls[x-1].Right + spacing, 0);
+                    imageView.Location = new Point(PanelImages.Controls[controlCount-1].Right + spacing, 0);
                 imageView.UseWaitCursor = true;
                 imageView.Image = Properties.Resources.Giphy;
                 PanelImages.Controls.Add(imageView);
@@ -116,8 +116,8 @@ namespace BookstoreApp.Controls
             // them for the panel's horizontal scrollbar.
             int h = photoCount > 2 ? PanelImages.Height - spacing : PanelImages.Height;
             pictureBox.Size = new Size(h, h);
-            int x = PanelImages.Controls.Count;
-            if (x == 0)
+            int controlCount = PanelImages.Controls.Count;
+            if (controlCount == 0)
             {
                 // A single photo is centred: with a panel 280 wide and a box 100 high, Left is
                 // (280 - 100) / 2 = 90.
@@ -127,7 +127,7 @@ namespace BookstoreApp.Controls
                     pictureBox.Location = new Point(0, 0);
             }
             else
-                pictureBox.Location = new Point(PanelImages.Controls[x - 1].Right + spacing, 0);
+                pictureBox.Location = new Point(PanelImages.Controls[controlCount - 1].Right + spacing, 0);
             pictureBox.Image = Properties.Resources.Giphy;
             PanelImages.Controls.Add(pictureBox);
             // Replaces the placeholder at once, since the image is already loaded by the caller.

@@ -206,10 +206,10 @@ namespace BookstoreApp.Controls
                 {
                     if (query.Count > 0)
                     {
-                        var type = query["sonkitap"];
-                        if (query["islem"] == "kitapekleme" && type != null)
+                        var nadirCode = query["sonkitap"];
+                        if (query["islem"] == "kitapekleme" && nadirCode != null)
                         {
-                            ((ChromePage)ParentForm).GoToBookByNadirCode(type, false, false);
+                            ((ChromePage)ParentForm).GoToBookByNadirCode(nadirCode, false, false);
                         }
                     }
                 }
@@ -456,8 +456,8 @@ namespace BookstoreApp.Controls
                     // With one node, quantity stays 1 and the shelf is left unset.
                     var descendants = bNode.Descendants("#text");
                     book.NadirCode = descendants.ElementAt(0).InnerText;
-                    var descendants2Count = descendants.Count();
-                    if (descendants2Count == 2)
+                    var descendantsCount = descendants.Count();
+                    if (descendantsCount == 2)
                     {
                         if (descendants.ElementAt(1).InnerText.Contains("adet"))
                         {
@@ -469,7 +469,7 @@ namespace BookstoreApp.Controls
                             book.Shelf = descendants.ElementAt(1).InnerText;
                         }
                     }
-                    else if (descendants2Count == 3)
+                    else if (descendantsCount == 3)
                     {
                         var quantityStr = Regex.Match(descendants.ElementAt(1).InnerText, @"\d+").Value;
                         book.Quantity = ConvertUtil.ToIntOrDefault(quantityStr, 1);
@@ -867,10 +867,10 @@ namespace BookstoreApp.Controls
             {
                 var nadirCode = new string(value.Where(char.IsDigit).ToArray());
                 var list = new List<string> { nadirCode };
-                var existResponse = await BookService.DeleteAllByNadirCodes(list);
-                if (existResponse.State == ResponseState.Success)
+                var deleteResponse = await BookService.DeleteAllByNadirCodes(list);
+                if (deleteResponse.State == ResponseState.Success)
                 {
-                    if (existResponse.Content.Count == 1)
+                    if (deleteResponse.Content.Count == 1)
                     {
                         this.InvokeOnUiThreadIfRequired(() => ControlUtil.SendNotification(ParentForm, "Kitap silindi."));
                     }
@@ -1009,17 +1009,17 @@ namespace BookstoreApp.Controls
                 var sales = response;
                 var salesCreating = new List<Sale>();
                 var salesUpdating = new List<Sale>();
-                foreach (var saleIndex in tuples.GroupBy(t => t.orderNumber))
+                foreach (var orderGroup in tuples.GroupBy(t => t.orderNumber))
                 {
-                    var sale = sales.SingleOrDefault(s => s.OrderNumber == saleIndex.Key);
+                    var sale = sales.SingleOrDefault(s => s.OrderNumber == orderGroup.Key);
                     // LastUpdate and CreatedAt come from the first row of the group, which after
                     // the reversal is the oldest row of that order. CreatedAt is set only for the
                     // CargoWaiting status, the state a new order is first seen in.
-                    var temp = new Sale() { Status = status, Platform = SalePlatform.Nadir, LastUpdate = saleIndex.First().date, OrderNumber = saleIndex.Key };
+                    var temp = new Sale() { Status = status, Platform = SalePlatform.Nadir, LastUpdate = orderGroup.First().date, OrderNumber = orderGroup.Key };
                     if (status == SaleStatus.CargoWaiting)
-                        temp.CreatedAt = saleIndex.First().date;
+                        temp.CreatedAt = orderGroup.First().date;
 
-                    foreach (var t in saleIndex)
+                    foreach (var t in orderGroup)
                     {
                         var saleItem = new SaleItem() { Price = t.price, Quantity = t.quantity, PlatformProductId = t.code };
                         temp.Items.Add(saleItem);
@@ -1061,19 +1061,19 @@ namespace BookstoreApp.Controls
                 var chromePage = (ChromePage)ParentForm;
                 if (salesCreating.Count > 0)
                 {
-                    var createRanges = await SaleService.InsertAll(salesCreating);
-                    if (createRanges.State == ResponseState.Success)
+                    var createResponse = await SaleService.InsertAll(salesCreating);
+                    if (createResponse.State == ResponseState.Success)
                         ControlUtil.SendNotificationOnUIThread(chromePage, "Satışlar kaydedildi");
                     else
-                        ControlUtil.DisplayErrorMessage("Satışlar Kaydedilemedi", createRanges.Message);
+                        ControlUtil.DisplayErrorMessage("Satışlar Kaydedilemedi", createResponse.Message);
                 }
                 if (salesUpdating.Count > 0)
                 {
-                    var updateRanges = await SaleService.UpdateAll(salesUpdating);
-                    if (updateRanges.State == ResponseState.Success)
+                    var updateResponse = await SaleService.UpdateAll(salesUpdating);
+                    if (updateResponse.State == ResponseState.Success)
                         ControlUtil.SendNotificationOnUIThread(chromePage, "Satışlar güncellendi");
                     else
-                        ControlUtil.DisplayErrorMessage("Satışlar Güncellenemedi", updateRanges.Message);
+                        ControlUtil.DisplayErrorMessage("Satışlar Güncellenemedi", updateResponse.Message);
                 }
             }
         }

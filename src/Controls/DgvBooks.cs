@@ -88,12 +88,12 @@ namespace BookstoreApp.Controls
             // cover it currently shows.
             this.PicBoxCursor = new PictureBox() { Visible = false, SizeMode = PictureBoxSizeMode.Zoom, ErrorImage = null, Parent = this };
             this.Controls.Add(PicBoxCursor);
-            this.SizeChanged += new EventHandler(this.DgvSearchResults_SizeChanged);
-            this.RowsAdded += new DataGridViewRowsAddedEventHandler(this.DgvSearchResults_RowsAdded);
-            this.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.DgvSearchResults_ColumnHeaderMouseClick);
-            this.CellMouseEnter += new DataGridViewCellEventHandler(this.DgvSearchResults_CellMouseEnter);
-            this.CellMouseLeave += new DataGridViewCellEventHandler(this.DgvSearchResults_CellMouseLeave);
-            this.CellMouseMove += new DataGridViewCellMouseEventHandler(this.DgvSearchResults_CellMouseMove);
+            this.SizeChanged += new EventHandler(this.DgvBooks_SizeChanged);
+            this.RowsAdded += new DataGridViewRowsAddedEventHandler(this.DgvBooks_RowsAdded);
+            this.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.DgvBooks_ColumnHeaderMouseClick);
+            this.CellMouseEnter += new DataGridViewCellEventHandler(this.DgvBooks_CellMouseEnter);
+            this.CellMouseLeave += new DataGridViewCellEventHandler(this.DgvBooks_CellMouseLeave);
+            this.CellMouseMove += new DataGridViewCellMouseEventHandler(this.DgvBooks_CellMouseMove);
             this.MouseDown += new MouseEventHandler(this.Dgv_MouseDown);
         }
         private void LoadRightMenu()
@@ -176,63 +176,63 @@ namespace BookstoreApp.Controls
         private void SetColumnSizes()
         {
             // 605 is the sum of the seven fixed widths below (50+90+75+50+120+100+120), so
-            // columnWidth1 splits what is left among the other columns. Needs more than seven
-            // columns, or the division is by zero or a negative count.
+            // flexibleColumnWidth splits what is left among the other columns. Needs more than
+            // seven columns, or the division is by zero or a negative count.
             int fixedColumnsWidth = 605;
             int columnsCount = Columns.Count;
             // Example: Width 1200, row headers 50, scroll bar 17: (1200-50-17-2-605)/(12-7) = 105
             // for each of five flexible columns.
-            int columnWidth1 = (this.Width - RowHeadersWidth - SystemInformation.VerticalScrollBarWidth - 2 - fixedColumnsWidth) / (columnsCount - 7);
+            int flexibleColumnWidth = (this.Width - RowHeadersWidth - SystemInformation.VerticalScrollBarWidth - 2 - fixedColumnsWidth) / (columnsCount - 7);
             // Equal-share layout: only the 50 px cover column is fixed and the rest split the
             // space evenly. With the same numbers this gives (1200-50-17-2-50)/11 = 98.
-            int columnWidth2 = (this.Width - RowHeadersWidth - SystemInformation.VerticalScrollBarWidth - 2 - 50) / (columnsCount - 1);
+            int evenColumnWidth = (this.Width - RowHeadersWidth - SystemInformation.VerticalScrollBarWidth - 2 - 50) / (columnsCount - 1);
             // When the fixed layout would leave the flexible columns wider than an even share,
             // every column gets the even share. This keeps the fixed columns from staying small on
             // a wide grid.
-            if (columnWidth1 < columnWidth2)
+            if (flexibleColumnWidth < evenColumnWidth)
             {
-                foreach (DataGridViewColumn Column in Columns)
+                foreach (DataGridViewColumn column in Columns)
                 {
-                    if (Column.Name == "CoverPhoto")
+                    if (column.Name == "CoverPhoto")
                     {
-                        Column.Width = 50;
+                        column.Width = 50;
                     }
                     else
                     {
-                        Column.Width = Math.Max(columnWidth2, Column.MinimumWidth);
+                        column.Width = Math.Max(evenColumnWidth, column.MinimumWidth);
                     }
 
                 }
             }
             else
             {
-                foreach (DataGridViewColumn Column in Columns)
+                foreach (DataGridViewColumn column in Columns)
                 {
-                    switch (Column.Name)
+                    switch (column.Name)
                     {
                         case "CoverPhoto":
-                            Column.Width = 50;
+                            column.Width = 50;
                             break;
                         case "Barcode":
-                            Column.Width = 90;
+                            column.Width = 90;
                             break;
                         case "PublishYear":
-                            Column.Width = 75;
+                            column.Width = 75;
                             break;
                         case "Quantity":
-                            Column.Width = 50;
+                            column.Width = 50;
                             break;
                         case "UsingState":
-                            Column.Width = 120;
+                            column.Width = 120;
                             break;
                         case "Price":
-                            Column.Width = 100;
+                            column.Width = 100;
                             break;
                         case "Source":
-                            Column.Width = 120;
+                            column.Width = 120;
                             break;
                         default:
-                            Column.Width = Math.Max(columnWidth1, Column.MinimumWidth);
+                            column.Width = Math.Max(flexibleColumnWidth, column.MinimumWidth);
                             break;
                     }
 
@@ -261,7 +261,7 @@ namespace BookstoreApp.Controls
                 this.DataSourceList.Add(new Book.DisplayObject(b));
             });
         }
-        private void DgvSearchResults_SizeChanged(object? sender, EventArgs e)
+        private void DgvBooks_SizeChanged(object? sender, EventArgs e)
         {
             this.SetColumnSizes();
         }
@@ -287,22 +287,22 @@ namespace BookstoreApp.Controls
                 }
             }
         }
-        private void DgvSearchResults_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
+        private void DgvBooks_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
             // The row number is shown in the header as a 1-based index. After sorting, the numbers
             // move with their rows.
             for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
                 Rows[i].HeaderCell.Value = (i + 1).ToString();
         }
-        private void DgvSearchResults_ColumnWidthChanged(object? sender, DataGridViewColumnEventArgs e)
+        private void DgvBooks_ColumnWidthChanged(object? sender, DataGridViewColumnEventArgs e)
         {
             this.Text = e.Column.Name + ": " + e.Column.Width;
         }
-        private void DgvSearchResults_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        private void DgvBooks_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             ControlUtil.DgvSort<Book.DisplayObject>(this, e.ColumnIndex);
         }
-        private void DgvSearchResults_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
+        private void DgvBooks_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
         {
             if (e.ColumnIndex < 0 || e.RowIndex < 0)
             {
@@ -332,7 +332,7 @@ namespace BookstoreApp.Controls
             PicBoxCursor.Visible = true;
             PicBoxCursor.Tag = e.RowIndex;
         }
-        private void DgvSearchResults_CellMouseMove(object sender, DataGridViewCellMouseEventArgs e)
+        private void DgvBooks_CellMouseMove(object sender, DataGridViewCellMouseEventArgs e)
         {
             if (e.ColumnIndex < 0 || e.RowIndex < 0)
             {
@@ -348,7 +348,7 @@ namespace BookstoreApp.Controls
                 this.PicBoxCursor.Location = new Point(pt.X + 3, pt.Y + 3);
             }
         }
-        private void DgvSearchResults_CellMouseLeave(object sender, DataGridViewCellEventArgs e)
+        private void DgvBooks_CellMouseLeave(object sender, DataGridViewCellEventArgs e)
         {
             if (e.ColumnIndex < 0 || e.RowIndex < 0)
             {

@@ -44,15 +44,15 @@ namespace BookstoreApp.Controls
         {
             this.OnClose?.Invoke(this, EventArgs.Empty);
         }
-        private void CustomPictureBox_MouseEnter(object? sender, EventArgs e)
+        private void ImageView_MouseEnter(object? sender, EventArgs e)
         {
             this.CloseButton.Visible = true;
         }
-        private void CustomPictureBox_MouseLeave(object? sender, EventArgs e)
+        private void ImageView_MouseLeave(object? sender, EventArgs e)
         {
             this.CloseButton.Visible = false;
         }
-        private void CustomPictureBox_Click(object? sender, EventArgs e)
+        private void ImageView_Click(object? sender, EventArgs e)
         {
 
         }

@@ -44,9 +44,9 @@ namespace BookstoreApp.Repositories
             {
                 if (connection == null)
                 {
-                    string _dbPath = FileUtil.GetDbPath();
+                    string dbPath = FileUtil.GetDbPath();
                     // The second argument tells SQLite-net to store DateTime values as ticks.
-                    connection = new SQLiteConnection(_dbPath, true);
+                    connection = new SQLiteConnection(dbPath, true);
                     connection.CreateTable<T>();
                 }
                 return connection;
@@ -59,8 +59,8 @@ namespace BookstoreApp.Repositories
             {
                 if (connectionAsync == null)
                 {
-                    string _dbPath = FileUtil.GetDbPath();
-                    connectionAsync = new SQLiteAsyncConnection(_dbPath, true);
+                    string dbPath = FileUtil.GetDbPath();
+                    connectionAsync = new SQLiteAsyncConnection(dbPath, true);
                     // Not awaited, as in the async constructor.
                     connectionAsync.CreateTableAsync<T>();
                 }

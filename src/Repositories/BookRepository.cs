@@ -20,10 +20,10 @@ namespace BookstoreApp.Repositories
             TimeSpan timeSpan = DateTime.Now - dateTimeStart;
             // Tenths of a second: 10 digits hold up to 9,999,999,999 tenths, about 31 years,
             // before the code grows past 12 characters.
-            long last30Day = (long)(timeSpan.TotalMilliseconds / 100);
-            string last30DayStr = last30Day.ToString().PadLeft(10, '0');
+            long elapsedTenths = (long)(timeSpan.TotalMilliseconds / 100);
+            string elapsedTenthsStr = elapsedTenths.ToString().PadLeft(10, '0');
 
-            return deviceIdStr + last30DayStr;
+            return deviceIdStr + elapsedTenthsStr;
         }
         public bool Insert(Book book)
         {

@@ -18,10 +18,10 @@ namespace BookstoreApp.Repositories
 
         public bool Insert(string url)
         {
-            BrowserHistory _history = new BrowserHistory();
-            _history.Url = url;
-            _history.VisitTime = DateTime.Now;
-            return base.Insert(_history);
+            BrowserHistory history = new BrowserHistory();
+            history.Url = url;
+            history.VisitTime = DateTime.Now;
+            return base.Insert(history);
         }
 
         public List<BrowserHistory> GetListFromDate(DateTime dateTime)
@@ -34,8 +34,8 @@ namespace BookstoreApp.Repositories
         /// </summary>
         public static List<BrowserHistory> GetOnlyListFromDate(DateTime dateTime)
         {
-            using HistoryRepository _repo = new HistoryRepository();
-            return _repo.GetListFromDate(dateTime);
+            using HistoryRepository repository = new HistoryRepository();
+            return repository.GetListFromDate(dateTime);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace BookstoreApp.Services
             book.UpdatedTime = book.CreationTime;
 
             // ImageConverter turns each Image into an encoded byte array for upload.
-            ImageConverter _imageConverter = new();
+            ImageConverter imageConverter = new();
 
             // The JSON is built after the stock code and time are set, so both are included in the
             // payload.
@@ -113,7 +113,7 @@ namespace BookstoreApp.Services
                     // Each photo's image is fetched one at a time, in list order, before the
                     // request is sent.
                     Image image = await photo.GetContent();
-                    MemoryStream ms = new MemoryStream((byte[])_imageConverter.ConvertTo(image, typeof(byte[])));
+                    MemoryStream ms = new MemoryStream((byte[])imageConverter.ConvertTo(image, typeof(byte[])));
                     form.Add(new StreamContent(ms), "photo" + (i + 1), photo.Name);
                 }
                 return await WebUtil.PostRequest(form);
@@ -143,7 +143,7 @@ namespace BookstoreApp.Services
         {
             book.UpdatedTime = DateTime.Now;
 
-            ImageConverter _imageConverter = new();
+            ImageConverter imageConverter = new();
 
             using (MultipartFormDataContent form = new MultipartFormDataContent())
             {
@@ -155,7 +155,7 @@ namespace BookstoreApp.Services
                 {
                     Photo photo = book.Photos[i];
                     Image image = await photo.GetContent();
-                    MemoryStream ms = new MemoryStream((byte[])_imageConverter.ConvertTo(image, typeof(byte[])));
+                    MemoryStream ms = new MemoryStream((byte[])imageConverter.ConvertTo(image, typeof(byte[])));
                     form.Add(new StreamContent(ms), "photo" + (i + 1), photo.Name);
                 }
                 return await WebUtil.PostRequest(form);

@@ -63,22 +63,22 @@ namespace BookstoreApp.Utils
         /// </summary>
         public static byte[] ReadFile(string path)
         {
-            StreamReader converter = new StreamReader(path);
+            StreamReader reader = new StreamReader(path);
 
-            byte[] buff = new byte[converter.BaseStream.Length];
+            byte[] buff = new byte[reader.BaseStream.Length];
             long crtByte = 0;
             int byt = 0;
             while (byt > -1)
             {
-                byt = converter.BaseStream.ReadByte();
+                byt = reader.BaseStream.ReadByte();
                 if (byt != -1)
                 {
                     buff[crtByte] = (byte)byt;
                 }
                 else if (byt == -1)
                 {
-                    converter.Close();
-                    converter.Dispose();
+                    reader.Close();
+                    reader.Dispose();
                 }
                 crtByte++;//increment counter for each byte read
             }
@@ -91,14 +91,14 @@ namespace BookstoreApp.Utils
         /// </summary>
         public static byte[] ReadFileAsync(string path)
         {
-            StreamReader converter = new StreamReader(path);
+            StreamReader reader = new StreamReader(path);
 
-            byte[] buff = new byte[converter.BaseStream.Length];
+            byte[] buff = new byte[reader.BaseStream.Length];
             long crtByte = 0;
             int byt = 0;
             while (byt > -1)
             {
-                byt = converter.BaseStream.ReadByte();
+                byt = reader.BaseStream.ReadByte();
                 if (byt == -1)
                 {
                     break;
@@ -106,8 +106,8 @@ namespace BookstoreApp.Utils
 
                 buff[crtByte++] = (byte)byt;
             }
-            converter.Close();
-            converter.Dispose();
+            reader.Close();
+            reader.Dispose();
 
             return buff;
         }

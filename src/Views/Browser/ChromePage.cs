@@ -80,16 +80,16 @@ namespace BookstoreApp.Views.Browser
         /// </summary>
         private void GoToUrl(string url)
         {
-            ChromeTab _ChromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
+            ChromeTab chromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
 
-            _ChromeTab.LoadUrl(url);
+            chromeTab.LoadUrl(url);
         }
 
         private ChromiumWebBrowser GetChrome()
         {
-            ChromeTab _ChromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
+            ChromeTab chromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
 
-            return _ChromeTab.Chrome;
+            return chromeTab.Chrome;
         }
 
         private void BtnNewTab_Click(object sender, EventArgs e)
@@ -623,11 +623,11 @@ namespace BookstoreApp.Views.Browser
         /// </summary>
         private async void BtnHandleSource_Click(object sender, EventArgs e)
         {
-            ChromeTab _ChromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
-            Uri uri = new Uri(_ChromeTab.Chrome.GetMainFrame().Url);
-            string source = _ChromeTab.Chrome.GetMainFrame().GetSourceAsync().Result;
+            ChromeTab chromeTab = (ChromeTab)TabControlBrowser.SelectedTab.Controls[0];
+            Uri uri = new Uri(chromeTab.Chrome.GetMainFrame().Url);
+            string source = chromeTab.Chrome.GetMainFrame().GetSourceAsync().Result;
 
-            await _ChromeTab.HandlePageSource(uri, source);
+            await chromeTab.HandlePageSource(uri, source);
         }
 
         #region Tasarım

@@ -18,7 +18,7 @@ namespace BookstoreApp.Views.Stock
 		/// Fills and submits the marketplace login form with fixed credentials and ticks the
 		/// remember-me box so the session persists in the Chrome profile.
 		/// </summary>
-		private void Kitantik()
+		private void LoginToKitantik()
 		{
 			var form = Driver.FindElement(By.Id("login-form"));
 			form.FindElement(By.Name("userName")).SendKeys("seller@bookshop.example");

@@ -371,7 +371,7 @@ namespace BookstoreApp.Views.Stock
 						{
 							if (Driver.Url == "https://www.kitantik.com/login")
 							{
-								this.Kitantik();
+								this.LoginToKitantik();
 							}
 							else
 							{
@@ -514,8 +514,8 @@ namespace BookstoreApp.Views.Stock
 
 						// The code is stored right after each save, so an interrupted run leaves
 						// every book listed so far marked and skipped next time.
-						var bookModel = await BookService.UpdateKitantikCode(book.Id, productCode);
-						if (bookModel.State == ResponseState.Success)
+						var updateResponse = await BookService.UpdateKitantikCode(book.Id, productCode);
+						if (updateResponse.State == ResponseState.Success)
 						{
 							uploadedCount++;
 							Console.WriteLine($"Kitantik kodu güncellendi. Book Id: {book.Id} KitantikCode: {productCode}");
@@ -523,8 +523,8 @@ namespace BookstoreApp.Views.Stock
 						}
 						else
 						{
-							Console.WriteLine($"Kitantik Code güncellenirken hata oluştu. Book Id: {book.Id} KitantikCode: {productCode} Hata: {bookModel.Message}");
-							ControlUtil.DisplayErrorMessage("Kitantik Code güncellenirken hata oluştu", bookModel.Message);
+							Console.WriteLine($"Kitantik Code güncellenirken hata oluştu. Book Id: {book.Id} KitantikCode: {productCode} Hata: {updateResponse.Message}");
+							ControlUtil.DisplayErrorMessage("Kitantik Code güncellenirken hata oluştu", updateResponse.Message);
 							break;
 						}
 					}
@@ -585,29 +585,29 @@ namespace BookstoreApp.Views.Stock
 					string bigCategory = parent.GetAttributeValue("id", "");
 					// Child nodes include whitespace text nodes. Only li and ul nodes are handled
 					// below, and the rest are ignored.
-					List<HtmlNode> temp1 = parent.SelectNodes(".//ul[@class='cat-list-group']").Nodes().Select(x => x).ToList();
+					List<HtmlNode> categoryNodes = parent.SelectNodes(".//ul[@class='cat-list-group']").Nodes().Select(x => x).ToList();
 					JsonObject categoryObject = new JsonObject();
 					string bookType = "";
-					foreach (HtmlNode li in temp1)
+					foreach (HtmlNode categoryNode in categoryNodes)
 					{
-						if (li.Name == "li")
+						if (categoryNode.Name == "li")
 						{
-							if (li.FirstChild.GetAttributeValue("class", "") == "list-group-item head")
+							if (categoryNode.FirstChild.GetAttributeValue("class", "") == "list-group-item head")
 							{
-								bookType = li.InnerText.Trim();
+								bookType = categoryNode.InnerText.Trim();
 								categoryObject[bookType] = new JsonObject();
 							}
 							else
 							{
-								string category = li.InnerText.Trim();
+								string category = categoryNode.InnerText.Trim();
 								categoryObject[bookType].AsObject().Add(category, new JsonArray());
 							}
 						}
-						else if (li.Name == "ul")
+						else if (categoryNode.Name == "ul")
 						{
-							foreach (HtmlNode book in li.SelectNodes(".//li"))
+							foreach (HtmlNode subCategoryNode in categoryNode.SelectNodes(".//li"))
 							{
-								string subCategory = book.InnerText.Trim();
+								string subCategory = subCategoryNode.InnerText.Trim();
 								categoryObject[bookType].AsObject().Last().Value.AsArray().Add(subCategory);
 							}
 						}
