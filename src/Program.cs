@@ -4,7 +4,6 @@ using BookstoreApp.Utils;
 using BookstoreApp.Views;
 using CefSharp;
 using CefSharp.WinForms;
-using OfficeOpenXml;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

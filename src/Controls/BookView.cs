@@ -30,8 +30,6 @@ namespace BookstoreApp.Controls
                 lines.Add(book.Price.ToString("c"));
             if (!String.IsNullOrEmpty(book.Shelf))
                 lines.Add(book.Shelf);
-            if (!String.IsNullOrEmpty(book.Description) || !String.IsNullOrEmpty(book.PageCount))
-                toolTipBook.SetToolTip(RchTextBoxDescription, book.PageCount + " sayfa\n" + book.Description);
             RchTextBoxDescription.Lines = lines.ToArray();
 
             if (!String.IsNullOrEmpty(book.Description) || !String.IsNullOrEmpty(book.PageCount))

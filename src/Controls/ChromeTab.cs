@@ -75,17 +75,16 @@ namespace BookstoreApp.Controls
                 {
                     var currentUri = new Uri(e.Frame.Url);
                     string pageContent = await e.Frame.GetSourceAsync();
-                    var currentContent = pageContent;
 
                     this.InvokeOnUiThreadIfRequired(() =>
                     {
                         // The tab caption uses the page title cut to 40 characters at a word
                         // boundary, padded with a space on each side.
-                        Parent.Text = " " + GetTitleOfPage(currentContent, 40) + " ";
+                        Parent.Text = " " + GetTitleOfPage(pageContent, 40) + " ";
                         TxtBoxUrl.Cursor = Cursors.Default;
                     });
 
-                    await HandlePageSource(currentUri, currentContent);
+                    await HandlePageSource(currentUri, pageContent);
 
                     //add history
                     using (var repository = new HistoryRepository())
@@ -197,7 +196,7 @@ namespace BookstoreApp.Controls
                 // Price and stock are synced only for a search made with this seller filter value.
                 if (uri.LocalPath == "/kitapara.php" && query["ara"] == "aramayap")
                 {
-                    if (query["satici"] == "70782")
+                    if (query["satici"] == Program.NadirShopId)
                     {
                         UpdateBooksInNadirListPage(source);
                     }
@@ -509,7 +508,7 @@ namespace BookstoreApp.Controls
                 if (missingCount > 0)
                 {
                     //add missing books
-                    var url = $"https://www.nadirkitap.com/kitapara.php?ara=aramayap&satici=70782&page={pageNumber}";
+                    var url = $"https://www.nadirkitap.com/kitapara.php?ara=aramayap&satici={Program.NadirShopId}&page={pageNumber}";
                     ((ChromePage)ParentForm).CreateNewTab(url, false, true);
                 }
             }
@@ -966,8 +965,7 @@ namespace BookstoreApp.Controls
 
             var updatingBookUrls = new List<string>();
 
-            var bookResponses = await BookService.GetByNadirCodes(tuples.Select(t => t.code).Distinct());
-            var books = bookResponses;
+            var books = await BookService.GetByNadirCodes(tuples.Select(t => t.code).Distinct());
             if (books == null)
                 return;
 
@@ -1004,9 +1002,7 @@ namespace BookstoreApp.Controls
             }
             else
             {
-                var response = await SaleService.GetList(SalePlatform.Nadir, orderNumbers);
-
-                var sales = response;
+                var sales = await SaleService.GetList(SalePlatform.Nadir, orderNumbers);
                 var salesCreating = new List<Sale>();
                 var salesUpdating = new List<Sale>();
                 foreach (var orderGroup in tuples.GroupBy(t => t.orderNumber))

@@ -20,7 +20,7 @@ namespace BookstoreApp.Views
 
             if (sender != null)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < fillings.Length; i++)
                 {
                     // If all ten slots are taken, index keeps its default -1, the notice
                     // overlaps the top slot and frees none.
@@ -38,8 +38,7 @@ namespace BookstoreApp.Views
                 // Example: a form height of 80 in slot 2 puts the notice 190 px below the sender's
                 // top edge.
                 var fy = Math.Max(index, 0) * Height + sender.Top + 30;
-                var location = new Point(fx, fy);
-                Location = location;
+                Location = new Point(fx, fy);
             }
             else
             {

@@ -169,7 +169,7 @@ namespace BookstoreApp.Views.Stock
             // the panel, so a copy of the list is walked.
             foreach (var item in PanelImages.Controls.Cast<Control>().ToList())
             {
-                ((Control)item).Dispose();
+                item.Dispose();
             }
             PanelImages.Controls.Clear();
         }

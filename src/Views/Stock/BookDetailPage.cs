@@ -11,11 +11,7 @@ namespace BookstoreApp.Views.Stock
     {
         public BookDetailPage(Book book)
         {
-            _ = Size;
-
             InitializeComponent();
-            
-            _ = Size;
 
             DisplayedBook = book;
         }

@@ -585,7 +585,7 @@ namespace BookstoreApp.Views.Stock
 					string bigCategory = parent.GetAttributeValue("id", "");
 					// Child nodes include whitespace text nodes. Only li and ul nodes are handled
 					// below, and the rest are ignored.
-					List<HtmlNode> categoryNodes = parent.SelectNodes(".//ul[@class='cat-list-group']").Nodes().Select(x => x).ToList();
+					List<HtmlNode> categoryNodes = parent.SelectNodes(".//ul[@class='cat-list-group']").Nodes().ToList();
 					JsonObject categoryObject = new JsonObject();
 					string bookType = "";
 					foreach (HtmlNode categoryNode in categoryNodes)
