@@ -475,10 +475,10 @@ namespace BookstoreApp.Controls
                         book.Shelf = descendants.ElementAt(2).InnerText;
                     }
 
-                    var descendants3 = node2.SelectSingleNode(".//div[@class='col-md-3 clr-36 mbl-left mbl-margin-top20']").Descendants("#text");
+                    var priceDescendants = node2.SelectSingleNode(".//div[@class='col-md-3 clr-36 mbl-left mbl-margin-top20']").Descendants("#text");
                     // The price is the second text node of the price column, with letters removed
                     // before conversion.
-                    book.Price = ConvertUtil.CurrencyToDouble(descendants3.ElementAt(1).InnerText.RemoveLetters());
+                    book.Price = ConvertUtil.CurrencyToDouble(priceDescendants.ElementAt(1).InnerText.RemoveLetters());
 
                     books.Add(book);
                 }
@@ -666,24 +666,24 @@ namespace BookstoreApp.Controls
             // The description block is split on "<br>". The first piece holds "<pages>
             // sayfa.<size>cm". Example: "320 sayfa. 13,5x19,5 cm" gives page count "320" and size
             // "13,5x19,5". The seven skipped characters are " sayfa.".
-            var node5 = doc.DocumentNode.SelectSingleNode("//div[@id='aciklama']").InnerHtml.Split(new string[] { "<br>" }, StringSplitOptions.None);
-            var pageIndx = node5[0].IndexOf(" sayfa.");
+            var descriptionParts = doc.DocumentNode.SelectSingleNode("//div[@id='aciklama']").InnerHtml.Split(new string[] { "<br>" }, StringSplitOptions.None);
+            var pageIndx = descriptionParts[0].IndexOf(" sayfa.");
             if (pageIndx > 0)
             {
-                book.PageCount = node5[0].Remove(pageIndx);
-                book.Size = node5[0].Substring(pageIndx + 7).Replace("cm", "").Trim();
+                book.PageCount = descriptionParts[0].Remove(pageIndx);
+                book.Size = descriptionParts[0].Substring(pageIndx + 7).Replace("cm", "").Trim();
             }
-            for (int i = 1; i < node5.Length; i++)
+            for (int i = 1; i < descriptionParts.Length; i++)
             {
                 // Lone "\n" line breaks are turned into Environment.NewLine. Pieces that already
                 // contain CRLF are kept as they are.
-                if (node5[i].Contains("\n") && !node5[i].Contains(Environment.NewLine))
+                if (descriptionParts[i].Contains("\n") && !descriptionParts[i].Contains(Environment.NewLine))
                 {
-                    book.Description += node5[i].Replace("\n", Environment.NewLine);
+                    book.Description += descriptionParts[i].Replace("\n", Environment.NewLine);
                 }
                 else
                 {
-                    book.Description += node5[i];
+                    book.Description += descriptionParts[i];
                 }
             }
 

@@ -91,7 +91,7 @@ namespace BookstoreApp.Views.Stock
             this.RightMenuItemClear});
 			this.RightMenu.Name = "RightMenu";
 			this.RightMenu.Size = new System.Drawing.Size(114, 48);
-			this.RightMenu.Opening += new System.ComponentModel.CancelEventHandler(this.RightMenuItemClear_Opening);
+			this.RightMenu.Opening += new System.ComponentModel.CancelEventHandler(this.RightMenu_Opening);
 			// 
 			// RightMenuItemDelete
 			// 

@@ -94,7 +94,7 @@ namespace BookstoreApp.Views.Stock
 		/// With nothing selected the menu offers only Clear. With a selection it offers only
 		/// Delete, so Clear never wipes a list the user was picking from.
 		/// </summary>
-		private void RightMenuItemClear_Opening(object sender, CancelEventArgs e)
+		private void RightMenu_Opening(object sender, CancelEventArgs e)
 		{
 			if (LstBoxShelf.SelectedItems.Count == 0)
 			{
