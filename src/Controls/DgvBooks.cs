@@ -505,7 +505,7 @@ namespace BookstoreApp.Controls
             BookDetailPage form = new BookDetailPage(this.GetBookFromDgvSelectedRow());
             form.Show();
         }
-        private Book GetBookFromDgvSelectedRow()
+        public Book GetBookFromDgvSelectedRow()
         {
             Book.DisplayObject bookDO = (Book.DisplayObject)this.SelectedRows[0].DataBoundItem;
             return this.Books.Single(b => b.StockCode == bookDO.StockCode);

@@ -59,8 +59,7 @@ namespace BookstoreApp.Views
         {
             if (DgvBooks.SelectedRows.Count == 0)
                 return;
-            var row = (Book.DisplayObject)DgvBooks.SelectedRows[0].DataBoundItem;
-            var book = DgvBooks.Books.Single(b => b.StockCode == row.StockCode);
+            var book = DgvBooks.GetBookFromDgvSelectedRow();
             foreach (Control control in PanelBookView.Controls)
                 control.Dispose();
             var bookView = new BookView(book) { Dock = DockStyle.Fill };
